@@ -1,5 +1,4 @@
 using UnityEngine;
-using CurrencySystem;
 using DRAVEDEX.Game.InventorySystem;
 
 /// <summary>

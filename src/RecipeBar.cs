@@ -1,4 +1,3 @@
-using DRAVEDEX.Data.Serialised;
 using DRAVEDEX.Game.InventorySystem;
 using System;
 using UnityEngine;

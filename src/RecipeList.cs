@@ -1,5 +1,4 @@
 using DRAVEDEX.Data;
-using DRAVEDEX.Data.Serialised;
 using DRAVEDEX.Game.InventorySystem;
 using System.Collections;
 using System.Collections.Generic;
@@ -125,7 +124,7 @@ public class RecipeList : MonoBehaviour
         foreach (BakedItem bakedItem in unlockedRecipeList)
         {
             // Buttons and the Cat
-            if (bakedItem.category == category || category == BakedItem.Categories.None)
+            if (bakedItem.category == category || category == BakedItem.Categories.Undefined)
             {
                 spawnedBars++;
 

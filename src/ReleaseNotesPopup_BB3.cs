@@ -1,4 +1,3 @@
-using DRAVEDEX.Extensions;
 using DRAVEDEX.UI.ReleaseNotesSystem;
 using System.Collections;
 using UnityEngine;

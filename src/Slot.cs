@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using DRAVEDEX;
 using DRAVEDEX.Data;
 using DRAVEDEX.Utility;
-using Doozy.Runtime.UIManager.Containers;
-using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Assertions;
-using DRAVEDEX.Utilities;
 using DRAVEDEX.UI.PopupManagerSystem;
 using DRAVEDEX.UI.Survey;
 

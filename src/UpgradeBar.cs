@@ -1,7 +1,6 @@
 using UnityEngine;
 using DRAVEDEX.Game;
 using DRAVEDEX.Audio;
-using DRAVEDEX.Utils;
 
 public class UpgradeBar : MonoBehaviour
 {

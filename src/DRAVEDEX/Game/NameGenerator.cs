@@ -72,7 +72,7 @@ namespace DRAVEDEX.Game
         public static string CreateName(string prefix, bool isMale, bool first, bool last)
         {
             string name = prefix;
-            if (prefix != "")
+            if (prefix != "" && (first || last))
             {
                 name = name + " ";
             }

@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using DRAVEDEX.Data;
+using DRAVEDEX.Game;
+using DRAVEDEX.Game.InventorySystem;
+using DRAVEDEX.UI.PopupManagerSystem;
+using DRAVEDEX.Game.Achievements;
+
+public class BUTTON_CompleteOrder : MonoBehaviour
+{
+    public void DelayClose() { }
+}

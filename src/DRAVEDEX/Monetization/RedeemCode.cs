@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using DRAVEDEX.Data;
+using DRAVEDEX.Game;
+using DRAVEDEX.Game.InventorySystem;
+using DRAVEDEX.UI.PopupManagerSystem;
+using DRAVEDEX.Game.Achievements;
+
+namespace DRAVEDEX.Monetization
+{
+    public class RedeemCode : MonoBehaviour
+    {
+        public static RedeemCode SharedInstance;
+        public void ProcessRedeemCode(string code) { }
+    }
+}

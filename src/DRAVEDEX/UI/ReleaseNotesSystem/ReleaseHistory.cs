@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using DRAVEDEX.Data;
+using DRAVEDEX.Game;
+using DRAVEDEX.Game.InventorySystem;
+using DRAVEDEX.UI.PopupManagerSystem;
+using DRAVEDEX.Game.Achievements;
+
+namespace DRAVEDEX.UI.ReleaseNotesSystem
+{
+    [Serializable]
+    public class ReleaseHistory
+    {
+        public List<Release> releases;
+    }
+}

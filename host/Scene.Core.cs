@@ -22,12 +22,8 @@ public static partial class Scene
 {
     static partial void BuildCore()
     {
-        // Controllers. GameController comes first: its Awake loads the data before any screen reads it.
-        GameController gc = Add<GameController>(Controllers, "GameController");
-        Style_PopupBG style = Add<Style_PopupBG>(gc.gameObject, "DefaultStylePopupBG");
-        style.spriteBG = new Sprite { name = "popup_bg_default" };
-        style.spriteHeader = new Sprite { name = "popup_header_default" };
-        gc.defaultStylePopupBG = style;
+        // Controllers. GameController's Awake loads the data into the inventories, the player data and
+        // the achievements awoken before it, and before any screen reads them.
         Add<EventSystem>(Controllers, "EventSystem");
         Add<SteamManager>(Controllers, "SteamManager");
 
@@ -49,6 +45,11 @@ public static partial class Scene
         Achievements achievements = Add<Achievements>(Controllers, "Achievements");
         achievements.achievements = Enum.GetValues<AchievementKeys>()
             .Select(k => new AchievementManager.Achievement { id = k }).ToList();
+        GameController gc = Add<GameController>(Controllers, "GameController");
+        Style_PopupBG style = Add<Style_PopupBG>(gc.gameObject, "DefaultStylePopupBG");
+        style.spriteBG = new Sprite { name = "popup_bg_default" };
+        style.spriteHeader = new Sprite { name = "popup_header_default" };
+        gc.defaultStylePopupBG = style;
         Add<SoundManager>(Controllers, "SoundManager");
         FXController fx = Add<FXController>(Controllers, "FXController");
         Fade fade = Prefab<Fade>("FadeToBlack");
@@ -74,7 +75,9 @@ public static partial class Scene
         popups.buttonTexts = popups.buttons.Select(b => Add<TextMeshProUGUI>(b.gameObject, "Text")).ToArray();
 
         // HUD: money and level panels and the scroll arrows, shown in every state.
-        Add<UI_Money>(HUD, "UI_Money");
+        UI_Money uiMoney = Add<UI_Money>(HUD, "UI_Money");
+        uiMoney.objResearchComplete = Obj(uiMoney.gameObject, "ResearchComplete");
+        uiMoney.researchedIconPreview = Add<Image>(uiMoney.objResearchComplete, "Icon");
         UI_Level uiLevel = Add<UI_Level>(HUD, "UI_Level");
         uiLevel.xpBar = Button(uiLevel.gameObject, "xpBar", uiLevel.ButtonPressXPBar).image;
         uiLevel.Popup_LevelUp = Hidden(Popups, "POPUP_LevelUp");

@@ -1,16 +1,24 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
-using DRAVEDEX.Data;
-using DRAVEDEX.Game;
-using DRAVEDEX.Game.InventorySystem;
-using DRAVEDEX.UI.PopupManagerSystem;
-using DRAVEDEX.Game.Achievements;
 
+/// <summary>
+/// The receipt's complete order button.
+/// </summary>
 public class BUTTON_CompleteOrder : MonoBehaviour
 {
-    public void DelayClose() { }
+    public float closeDelay = 0.25f;
+
+    /// <summary>
+    /// Hides the button shortly after the order closes.
+    /// </summary>
+    public void DelayClose()
+    {
+        StartCoroutine(DelayCloseRoutine());
+    }
+
+    IEnumerator DelayCloseRoutine()
+    {
+        yield return new WaitForSeconds(closeDelay);
+        gameObject.SetActive(false);
+    }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DRAVEDEX.Data;
 using DRAVEDEX.Device;
 using DRAVEDEX.Game;
+using DRAVEDEX.Monetization;
 using DRAVEDEX.Game.InventorySystem;
 using DRAVEDEX.Game.Upgrades;
 using DRAVEDEX.UI.PopupManagerSystem;
@@ -49,19 +50,23 @@ public class GameController : MonoBehaviour
     public UpgradeManager upgradeManager;
     public GameObject buttonRecipeCatchUp;
 
+    /// <summary>
+    /// Loads the data, the inventories and the player's data, in that order, before the screens
+    /// are enabled (the controllers they need are awake by then).
+    /// </summary>
     void Awake()
     {
         SharedInstance = this;
         DataController.Load();
+        Inventories.Controller.LoadInventories();
+        PlayerDataController.SharedInstance.LoadData();
     }
 
     void Start()
     {
-        Inventories.Controller.LoadInventories();
-        PlayerDataController.SharedInstance.LoadData();
-
         PlayerDataController.SharedInstance.playerLevel.OnLevelChange += UnlockedRecipeCountCheck;
         UnlockedRecipeCountCheck();
+        AdvertManager.Instance.Init();
     }
 
     /// <summary>

@@ -215,7 +215,7 @@ public class OrderReceipt : MonoBehaviour
                 // Baked goods are only checked here; they are taken from the inventory when the
                 // player picks them in BakeryItemSelected.
                 goodAmount = Inventory.Bakery.Has(inventoryItem);
-                Money orderMoney = itemAsBakedGood.getPriceWithMarkup();
+                Money orderMoney = itemAsBakedGood.getPriceWithMarkup(true);
                 updateTotalPrice = new Money(orderMoney.dollars, orderMoney.cents);
                 orderText.text += inventoryItem.quantity.ToString() + "x " + itemAsBakedGood.ItemNameShort.ToUpper() + "\n";
             }

@@ -134,7 +134,9 @@ public class PlayerDataController : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        Update();
+        // The stats change without asking for a save, so quitting always writes.
+        if (isLoaded)
+            Save();
     }
 
     private void Save()

@@ -1,16 +1,27 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
-using DRAVEDEX.Data;
-using DRAVEDEX.Game;
-using DRAVEDEX.Game.InventorySystem;
-using DRAVEDEX.UI.PopupManagerSystem;
-using DRAVEDEX.Game.Achievements;
 
+/// <summary>
+/// One theme in a customise screen's swatch list; pressing it previews the theme.
+/// </summary>
 public class SwatchButton : MonoBehaviour
 {
-    public void Init(CustomizeBakery owner, ThemeData theme) { }
+    public Image imageIcon;
+    public GameObject objSelected;
+
+    CustomizeBakery owner;
+    ThemeData theme;
+
+    public void Init(CustomizeBakery owner, ThemeData theme)
+    {
+        this.owner = owner;
+        this.theme = theme;
+        imageIcon.sprite = theme.icon;
+        objSelected.SetActive(owner.IsThemeActive(theme));
+    }
+
+    public void ButtonPress()
+    {
+        owner.SwatchSelected(theme);
+    }
 }

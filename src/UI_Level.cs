@@ -299,9 +299,9 @@ public class UI_Level : MonoBehaviour
 	public void PressedRecipeCatchUp ()
 	{
 		// player has unlocked recipes up to our level?
-		var unlocked = BakedItem.NumberOfRecipes();
-		var maxRecipes = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false);
-		// Fewer recipes than levels means a free unlock is still owed, so the level-up picker
+		var unlocked = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, true, true);
+		var maxRecipes = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true);
+		// Fewer recipe steps than levels means a free unlock is still owed, so the level-up picker
 		// opens with no charge.
 		if (unlocked < PlayerDataController.SharedInstance.playerLevel.level) {
 			// open level up
@@ -409,8 +409,8 @@ public class UI_Level : MonoBehaviour
 
 		// have please upgrade ANY items?
 		// naming also helps explain recipes & levels
-		var numUnlocked = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, true);
-		var maxNumUnlocked = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false);
+		var numUnlocked = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, true, true);
+		var maxNumUnlocked = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true);
 		print("You have an unlocked total recipe count (including star levels) of " + numUnlocked + " out of " + maxNumUnlocked);
 		// An unlock is allowed while recipes lag behind the level, or at any time at max level,
 		// which covers paid unlocks; otherwise only a warning is logged and true is still
@@ -490,7 +490,7 @@ public class UI_Level : MonoBehaviour
 			// The difference between the two counts is the number of extra levels premium would
 			// add, as shown in the message.
 			var _tempPaidMaxLevels = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true, true);
-			var maxPossibleLevels = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false);
+			var maxPossibleLevels = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true);
 
 			// standard message
 			PopupManager.SharedInstance.Display(

@@ -37,7 +37,7 @@ public class DataLayerTests
         string dir = NewFolder();
         Run(dir);
         InventorySystem snacks = Inventory.Snacks;
-        snacks.DeleteInventory();
+        Assert.Empty(snacks.inventory);
         SnackItem cola = Catalog.Get<SnackItem>(CatalogKey.soda_cola);
         Assert.Equal(12, cola.inventoryStackLimit);
 

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using DRAVEDEX.Game;
-using DRAVEDEX.UI.PopupManagerSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -138,6 +137,7 @@ public class StartTests
     [InlineData(4, 10, 5, 4, 15, 0)]      // below the cap: no level up
     public void ExperiencePastTheCapLevelsUpCarryingTheRest(int level, int xp, int add, int newLevel, int newXp, int levelUps)
     {
+        Start();   // the top level counts the recipes of the version owned
         Level_BB3 l = new Level_BB3 { level = level, experience = xp };
         int raised = 0;
         l.OnLevelChange += () => raised++;
@@ -148,6 +148,7 @@ public class StartTests
     [Fact]
     public void ExperienceNeededGrowsUpToMaxXpLevelAndNoLevelIsGainedPastMaxLevel()
     {
+        Start();
         Assert.Equal(new[] { 50, 100, 7500, 7500 }, Array.ConvertAll(new[] { 1, 2, 150, 160 }, n => new Level_BB3 { level = n }.xpCap()));
 
         Level_BB3 l = new Level_BB3();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -19,24 +18,16 @@ namespace DRAVEDEX.Data
     /// </summary>
     public static class Catalog
     {
-        public const string CatalogFile = "catalog.json";
+        private const string CatalogFile = "catalog.json";
 
         private static List<CatalogObject> assets;
         private static Dictionary<string, CatalogObject> assetsByHash;
 
-        private static List<CatalogObject> Assets
-        {
-            get
-            {
-                if (assets == null)
-                    Load();
-                return assets;
-            }
-        }
-
         public static T Get<T>(string hashName) where T : CatalogObject
         {
-            if (Assets == null || hashName == null || !assetsByHash.TryGetValue(hashName, out CatalogObject asset))
+            if (assets == null)
+                Load();
+            if (hashName == null || !assetsByHash.TryGetValue(hashName, out CatalogObject asset))
                 return null;
             return asset as T;
         }
@@ -51,7 +42,9 @@ namespace DRAVEDEX.Data
         /// </summary>
         public static List<T> GetAll<T>() where T : CatalogObject
         {
-            return Assets.Where(asset => asset.GetType() == typeof(T)).Cast<T>().ToList();
+            if (assets == null)
+                Load();
+            return assets.Where(asset => asset.GetType() == typeof(T)).Cast<T>().ToList();
         }
 
         private static void Load()
@@ -91,19 +84,14 @@ namespace DRAVEDEX.Data
         }
 
         /// <summary>
-        /// As when Unity loads an asset: a list field is never null, and a sprite field left out
-        /// gets the blank placeholder named after the asset.
+        /// The art is not shipped: a sprite left out gets a blank placeholder named after the asset.
         /// </summary>
         private static void FillEmptyFields(CatalogObject asset)
         {
             foreach (FieldInfo field in SerializedFields(asset.GetType()))
             {
-                if (field.GetValue(asset) != null)
-                    continue;
-                if (field.FieldType == typeof(Sprite))
+                if (field.FieldType == typeof(Sprite) && field.GetValue(asset) == null)
                     field.SetValue(asset, new Sprite { name = asset.hashName });
-                else if (typeof(IList).IsAssignableFrom(field.FieldType))
-                    field.SetValue(asset, Activator.CreateInstance(field.FieldType));
             }
         }
 
@@ -117,7 +105,7 @@ namespace DRAVEDEX.Data
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                    if (!field.IsDefined(typeof(NonSerializedAttribute)) && (field.IsPublic || field.IsDefined(typeof(SerializeField))))
                         yield return field;
                 }
             }

@@ -12,7 +12,7 @@ namespace DRAVEDEX.Data
     /// </summary>
     public static class DataController
     {
-        public const string SaveFileName = "Game.data";
+        private const string SaveFileName = "Game.data";
 
         public static string RootPath => Application.persistentDataPath;
 

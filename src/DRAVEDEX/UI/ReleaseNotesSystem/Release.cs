@@ -1,17 +1,12 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
-using DRAVEDEX.Data;
-using DRAVEDEX.Game;
-using DRAVEDEX.Game.InventorySystem;
-using DRAVEDEX.UI.PopupManagerSystem;
-using DRAVEDEX.Game.Achievements;
 
 namespace DRAVEDEX.UI.ReleaseNotesSystem
 {
+    /// <summary>
+    /// One version's notes: its name, promo picture and one line per new feature.
+    /// </summary>
     [Serializable]
     public class Release
     {

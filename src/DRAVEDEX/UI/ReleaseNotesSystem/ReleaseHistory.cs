@@ -1,19 +1,12 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
-using DRAVEDEX.Data;
-using DRAVEDEX.Game;
-using DRAVEDEX.Game.InventorySystem;
-using DRAVEDEX.UI.PopupManagerSystem;
-using DRAVEDEX.Game.Achievements;
 
 namespace DRAVEDEX.UI.ReleaseNotesSystem
 {
-    [Serializable]
-    public class ReleaseHistory
+    /// <summary>
+    /// Every release, oldest first, so the last one is the newest.
+    /// </summary>
+    public class ReleaseHistory : ScriptableObject
     {
         public List<Release> releases;
     }

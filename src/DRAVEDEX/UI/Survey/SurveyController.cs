@@ -1,20 +1,37 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
 using DRAVEDEX.Data;
-using DRAVEDEX.Game;
-using DRAVEDEX.Game.InventorySystem;
-using DRAVEDEX.UI.PopupManagerSystem;
-using DRAVEDEX.Game.Achievements;
 
 namespace DRAVEDEX.UI.Survey
 {
+    /// <summary>
+    /// Counts the survey triggers (saved) and asks the survey when trigger 0 is counted, until it
+    /// has been answered.
+    /// </summary>
     public class SurveyController : MonoBehaviour
     {
+        public const string DATA_KEY_TRIGGER = "SurveyTrigger_";
+        public const string DATA_KEY_ANSWERED = "SurveyAnswered";
+
         public static SurveyController SharedInstance;
-        public void IncrementTrigger(int index) { }
+
+        public SurveyPopups surveyPopups;
+
+        void Awake()
+        {
+            SharedInstance = this;
+        }
+
+        public void IncrementTrigger(int index)
+        {
+            int count = DataController.GetInt(DATA_KEY_TRIGGER + index) + 1;
+            DataController.SetInt(DATA_KEY_TRIGGER + index, count);
+            DataController.Save();
+            Debug.Log("Survey trigger " + index + ": " + count);
+
+            if (index == 0 && !DataController.GetBool(DATA_KEY_ANSWERED))
+            {
+                surveyPopups.DisplaySurveyPopup();
+            }
+        }
     }
 }

@@ -1,27 +1,55 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
 using DRAVEDEX.Data;
-using DRAVEDEX.Game;
-using DRAVEDEX.Game.InventorySystem;
-using DRAVEDEX.UI.PopupManagerSystem;
-using DRAVEDEX.Game.Achievements;
 
 namespace DRAVEDEX.UI.Survey
 {
+    /// <summary>
+    /// The survey's answers: Yes leads to the rating request, No to the feedback invitation;
+    /// either one answers the survey, so it is not asked again. Subclasses lay out the popups.
+    /// </summary>
     public abstract class SurveyPopups : MonoBehaviour
     {
+        [Header("Links")]
+        public string ratingURL;
+        public string feedbackURL;
+
         public abstract void DisplaySurveyPopup();
         public abstract void DisplayYesPopup();
         public abstract void DisplayNoPopup();
         public abstract void DisplayThankyou();
-        public void Yes() { }
-        public void No() { }
-        public void Later() { }
-        public void OpenRatingURL() { }
-        public void OpenFeedbackURL() { }
+
+        public void Yes()
+        {
+            Answered();
+            DisplayYesPopup();
+        }
+
+        public void No()
+        {
+            Answered();
+            DisplayNoPopup();
+        }
+
+        public void Later()
+        {
+            Debug.Log("Survey: rating later");
+        }
+
+        public void OpenRatingURL()
+        {
+            Application.OpenURL(ratingURL);
+            DisplayThankyou();
+        }
+
+        public void OpenFeedbackURL()
+        {
+            Application.OpenURL(feedbackURL);
+        }
+
+        void Answered()
+        {
+            DataController.SetBool(SurveyController.DATA_KEY_ANSWERED, true);
+            DataController.Save();
+        }
     }
 }

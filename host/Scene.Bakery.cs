@@ -148,13 +148,4 @@ public static partial class Scene
             return icon;
         }).ToArray();
     }
-
-    /// <summary>A screen that is in the scene from the start but closed once it has woken.</summary>
-    public class ClosedAtStart : MonoBehaviour
-    {
-        void Awake()
-        {
-            gameObject.SetActive(false);
-        }
-    }
 }

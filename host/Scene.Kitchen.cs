@@ -101,40 +101,4 @@ public static partial class Scene
         Button tree = Button(Outside, "ScrollRect/content/TreeLemon", null);
         tree.onClick.AddListener(tree.gameObject.AddComponent<TreeLemon>().CollectLemons);
     }
-
-    /// <summary>A hidden popup under Popups; with exitClip its Exit animation hides it again.</summary>
-    static T Popup<T>(string name, bool exitClip) where T : MonoBehaviour
-    {
-        T popup = Add<T>(Popups, name);
-        popup.gameObject.SetActive(false);
-        if (exitClip) popup.gameObject.AddComponent<ExitClip>().animator = Add<Animator>(popup.gameObject, "popupAnimator");
-        return popup;
-    }
-
-    /// <summary>
-    /// Stands in for a popup's exit clip (there are no clips here): once its animator's Exit trigger
-    /// is set, the clip plays for half a second and its closing event hides the popup.
-    /// </summary>
-    public class ExitClip : MonoBehaviour
-    {
-        public Animator animator;
-        float left = -1f;
-
-        void OnEnable()
-        {
-            left = -1f;
-            animator.ResetTrigger("Exit");
-        }
-
-        void Update()
-        {
-            if (animator.IsTriggerSet("Exit"))
-            {
-                animator.ResetTrigger("Exit");
-                left = 0.5f;
-            }
-            else if (left >= 0f && (left -= Time.deltaTime) < 0f)
-                gameObject.SetActive(false);
-        }
-    }
 }

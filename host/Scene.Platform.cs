@@ -28,14 +28,14 @@ public static partial class Scene
         survey.feedbackURL = "https://example.com/bakery/feedback";
         GameObject menu = Obj(HUD, "Menu");
 
-        // The redeem-code popup; the end of its exit animation hides it.
+        // The redeem-code popup; its exit clip hides it.
         POPUP_RedeemCode redeem = Add<POPUP_RedeemCode>(Popups, "Popup_RedeemCode");
         redeem.fadeAnimator = Add<Animator>(redeem.gameObject, "Fade");
         redeem.popupAnimator = Add<Animator>(redeem.gameObject, "Popup");
         redeem.codeInput = Add<InputField>(redeem.popupAnimator.gameObject, "CodeInput");
         Button(redeem.popupAnimator.gameObject, "ButtonSubmit", redeem.ButtonSubmitRedeemCode);
         Button(redeem.popupAnimator.gameObject, "ButtonClose", redeem.ButtonClosePopup);
-        redeem.popupAnimator.gameObject.AddComponent<AnimationExitTransitionAssist>().triggerEvent.AddPersistentListener(() => redeem.gameObject.SetActive(false));
+        redeem.gameObject.AddComponent<ExitClip>().animator = redeem.popupAnimator;
         redeem.gameObject.SetActive(false);
         Button(menu, "ButtonRedeemCode", () => redeem.gameObject.SetActive(true));
 

@@ -96,9 +96,12 @@ public class BakeryController : MonoBehaviour
 
     void NewCustomer()
     {
-        // What can be ordered: unlocked recipes, and the snacks of unlocked fridge/basket upgrades
+        // What can be ordered: unlocked recipes (the active pack's too), and the snacks of unlocked
+        // fridge/basket upgrades
         List<SlotItem> menu = new List<SlotItem>();
-        foreach (BakedItem bakedItem in Catalog.GetAll<BakedItem>())
+        List<BakedItem> recipes = Catalog.GetAll<BakedItem>();
+        recipes.AddRange(ContentPackController.SharedInstance.CurrentPackManager?.GetPackBakedItems() ?? new List<BakedItem>());
+        foreach (BakedItem bakedItem in recipes)
         {
             if (bakedItem.IsRecipeUnlocked)
                 menu.Add(bakedItem);

@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public class ContentPackController : MonoBehaviour
 {
-    public const string PackDataFile = "packs.json";
+    private const string PackDataFile = "packs.json";
     private const string KEY_ACTIVE_PACK = "ActivePack";
 
     public static ContentPackController SharedInstance;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 using DRAVEDEX.Game.InventorySystem;
 using DRAVEDEX.UI.PopupManagerSystem;
 
@@ -76,12 +75,6 @@ public class Inventory : Inventories
 
     public override void InventoryFullAlert(InventoryItem ii)
     {
-        if (PopupManager.SharedInstance == null)
-        {
-            Debug.LogWarning("Inventory full! Unable to add " + ii.name + ".");
-            return;
-        }
-
         PopupManager.SharedInstance.Display(PopupTemplateName.SimpleTitle,
             new List<PopupButton>()
             {

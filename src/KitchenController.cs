@@ -4,12 +4,12 @@ using DRAVEDEX.Data;
 
 /// <summary>
 /// Keeps the ovens baking whatever state is shown: each oven is ticked once per game second, and
-/// on start the ovens are handed the time the game was closed before their bakes are loaded.
+/// on start the ovens load their saved bakes and those still baking are handed the time the game was closed.
 /// Each expansion row of ovens shows once its kitchen expansion is unlocked.
 /// </summary>
 public class KitchenController : MonoBehaviour
 {
-    public const string DATA_KEY_LAST_TICK = "KitchenLastTick";
+    private const string DATA_KEY_LAST_TICK = "KitchenLastTick";
 
     public static KitchenController SharedInstance;
 
@@ -40,10 +40,11 @@ public class KitchenController : MonoBehaviour
             if (oven.isOvenLocked)
                 continue;
 
-            // The catch-up waits in the oven until the saved bake is loaded, which then spends it.
-            if (closedSeconds > 0)
-                oven.CatchUp(closedSeconds);
+            // Only an oven still baking is handed the closed time: an empty one would keep it
+            // for its next bake.
             oven.LoadOvenData();
+            if (closedSeconds > 0 && oven.TimeRemaining > 0)
+                oven.CatchUp(closedSeconds);
         }
 
         SaveLastTick();

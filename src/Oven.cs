@@ -428,7 +428,6 @@ public class Oven : MonoBehaviour
         {
             itemBaking = bakedItem;
             timeRemaining = itemBaking.BakeTime;
-            catchUpAmount = 0; // Time that passed while the oven was empty is not this bake's.
 
             // The break roll happens when a bake starts, so a bake that has begun always finishes
             // even if the oven breaks.

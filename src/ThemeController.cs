@@ -36,8 +36,7 @@ public class ThemeController : MonoBehaviour
     public ThemeGroup Buildings;
 
     /// <summary>
-    /// The active content pack brings its own wallpaper (with its manager's decorations), so the
-    /// wall themes are not shown.
+    /// The active content pack brings its own wallpaper, so the walls tab offers no themes.
     /// </summary>
     public bool HasOverride_Walls
     {

@@ -300,8 +300,8 @@ public class UI_Level : MonoBehaviour
 	{
 		// player has unlocked recipes up to our level?
 		var unlocked = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, true, true);
-		var maxRecipes = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true);
-		// Fewer recipe steps than levels means a free unlock is still owed, so the level-up picker
+		var maxRecipes = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false);
+		// Fewer recipes than levels means a free unlock is still owed, so the level-up picker
 		// opens with no charge.
 		if (unlocked < PlayerDataController.SharedInstance.playerLevel.level) {
 			// open level up

@@ -201,16 +201,19 @@ public class BakeryTests : IDisposable
     }
 
     // Job 3: nothing in stock: every line is crossed out, the order closes by itself, the customer
-    // is lost, nothing is paid and no tip goes in the jar.
+    // is lost, nothing is paid and no tip goes in the jar. The order is drawn from the one recipe
+    // unlocked, here the active pack's.
     [Fact]
     public void AnOrderWithNothingInStockClosesByItselfAndTheCustomerIsLost()
     {
         Start();
-        Unlock("cookie_sugar");
+        SteamApps.SetDlcInstalledForTests(ContentPackController.FindContentPack(ContentPackController.DLC.Christmas).steamAppID, true);
+        ContentPackController.SharedInstance.Activate(ContentPackController.DLC.Christmas);
+        Unlock("christmas_cookie_gingerbreadman");
         UnlockUpgrade(CatalogKey.upgrade_tipjar);
         ToBakery();
         Customer customer = Arrive();
-        Assert.All(customer.order, line => Assert.Equal("cookie_sugar", line.itemHash));   // the one recipe unlocked
+        Assert.All(customer.order, line => Assert.Equal("christmas_cookie_gingerbreadman", line.itemHash));
         Click(Register);
         Scene.Frames(1);
         Icon(Receipt + "ReceiptIcon1", false, true);

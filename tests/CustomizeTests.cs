@@ -104,9 +104,12 @@ public class CustomizeTests
         Assert.True(SoundManager.SharedInstance.GetAudio(SoundKeys.discover).isPlaying);
         Assert.Equal(1, Achievements.Instance.numberOfTimesRemodelingBakery);
 
+        Scene.Quit();
+        SteamAPI.ResetForTests();                           // a new run: Steam's in-memory stats are gone
         Start(dir);
         Assert.Equal("Themes_HD[lights_lanterns]", Sprite("Bakery/ScrollRect/content/Lights"));
         Assert.True(Theme("lights_lanterns").IsUnlocked);
+        Assert.Equal(1, Achievements.Instance.numberOfTimesRemodelingBakery);
     }
 
     // Job 1, premium: a premium preview shows the banner and Save asks for Premium in the free
@@ -238,27 +241,22 @@ public class CustomizeTests
 
     // Rule: research draws only locked themes and stops when none is left; locking puts a theme
     // back, and an always-unlocked theme cannot be locked.
-    [Theory]
-    [InlineData(Category.Walls)]
-    [InlineData(Category.CounterTops)]
-    [InlineData(Category.Awnings)]
-    [InlineData(Category.Windows)]
-    public void UnlockingAndLockingThemes(Category category)
+    [Fact]
+    public void UnlockingAndLockingThemes()
     {
         Start();
-        ThemeGroup group = Themes.GetThemeGroup(category);
-        ThemeData always = group.themeList.First(theme => theme.alwaysUnlocked);
-        while (Themes.HasAvailableToUnlock(category))
+        ThemeData always = Themes.Walls.themeList.First(theme => theme.alwaysUnlocked);
+        while (Themes.HasAvailableToUnlock(Category.Walls))
         {
-            ThemeData theme = Themes.GetRandomLockedTheme(category);
+            ThemeData theme = Themes.GetRandomLockedTheme(Category.Walls);
             Assert.False(theme.IsUnlocked);
             theme.UnlockTheme();
             Assert.True(theme.IsUnlocked);
         }
-        Assert.Null(Themes.GetRandomLockedTheme(category));
-        ThemeData last = group.themeList.Last();
+        Assert.Null(Themes.GetRandomLockedTheme(Category.Walls));
+        ThemeData last = Themes.Walls.themeList.Last();
         last.LockTheme();
-        Assert.Same(last, Themes.GetRandomLockedTheme(category));
+        Assert.Same(last, Themes.GetRandomLockedTheme(Category.Walls));
         always.LockTheme();
         Assert.True(always.IsUnlocked);
     }

@@ -1,6 +1,6 @@
 // The kitchen (issue 4): buying ingredients, baking into the bakery stock, the currently-baking
 // popup, oven repair, catch-up after a closed game, the lemon tree; and the rules they rest on
-// (quantity strings, bake time, oven data, expansions, break risk, the window's weather).
+// (quantity strings, bake time, oven data, expansions, the window's weather).
 using System;
 using System.IO;
 using System.Linq;
@@ -19,6 +19,7 @@ public class KitchenTests
     const string OvenPath = "Kitchen/ScrollRect/content/OvenRow1/Counter/Oven";
     const string Book = "Popups/POPUP_CookBook";
     const string Shop = "Popups/POPUP_IngredientShop";
+    const string LastTick = "KitchenLastTick";                 // the kitchen's saved time of its last tick
 
     static string Start(string dir = null)
     {
@@ -217,15 +218,19 @@ public class KitchenTests
         Assert.False(Shown(OvenPath + "/UIBubble"));
     }
 
-    // Job 4: a broken oven shows REPAIR once pressed, and PAY TO FIX takes the cost and mends it.
+    // Job 4: bakes break ovens only from level 20; a broken oven shows REPAIR once pressed, and PAY
+    // TO FIX takes the cost and mends it.
     [Fact]
     public void BrokenOvenAsksToPayAndPayingFixesIt()
     {
         Start();
         ToKitchen();
-        PlayerDataController.SharedInstance.playerLevel.level = 20;
         PlayerDataController.SharedInstance.playerMoney.addMoney(new Money(200));
         Oven1.OvenBreakRisk = Oven.MAX_BREAK_RISK;
+        PlayerDataController.SharedInstance.playerLevel.level = 19;
+        for (int i = 0; i < 200; i++) Oven1.ProcessOvenBreakRisk();
+        Assert.True(Oven1.IsOvenWorking);
+        PlayerDataController.SharedInstance.playerLevel.level = 20;
         for (int i = 0; i < 200 && Oven1.IsOvenWorking; i++) Oven1.ProcessOvenBreakRisk();
         Assert.False(Oven1.IsOvenWorking);
         Money cost = Oven1.CostToRepairOven;
@@ -254,8 +259,8 @@ public class KitchenTests
         ToKitchen();
         BakeThrough(Unlock("cookie_sugar"));
         Scene.Quit();
-        long lastTick = long.Parse(DataController.GetString(KitchenController.DATA_KEY_LAST_TICK));
-        DataController.SetString(KitchenController.DATA_KEY_LAST_TICK, (lastTick - closedSeconds * TimeSpan.TicksPerSecond).ToString());
+        long lastTick = long.Parse(DataController.GetString(LastTick));
+        DataController.SetString(LastTick, (lastTick - closedSeconds * TimeSpan.TicksPerSecond).ToString());
         DataController.Save();
 
         Start(dir);
@@ -274,7 +279,7 @@ public class KitchenTests
     {
         string dir = Start();
         Scene.Quit();
-        DataController.SetString(KitchenController.DATA_KEY_LAST_TICK, DateTime.UtcNow.AddMinutes(-10).Ticks.ToString());
+        DataController.SetString(LastTick, DateTime.UtcNow.AddMinutes(-10).Ticks.ToString());
         DataController.Save();
 
         Start(dir);
@@ -356,18 +361,6 @@ public class KitchenTests
         Catalog.Get<Upgrade>(CatalogKey.upgrade_kitchenexpansion1).Unlock();
         Scene.Wait(1.1f);
         Assert.Equal(new[] { false, false, true, true }, ovens.Select(o => o.isOvenLocked));
-    }
-
-    [Theory]
-    [InlineData(19, true)]
-    [InlineData(20, false)]
-    public void OvensOnlyBreakFromLevelTwenty(int level, bool working)
-    {
-        Start();
-        PlayerDataController.SharedInstance.playerLevel.level = level;
-        Oven1.OvenBreakRisk = Oven.MAX_BREAK_RISK;
-        for (int i = 0; i < 200; i++) Oven1.ProcessOvenBreakRisk();
-        Assert.Equal(working, Oven1.IsOvenWorking);
     }
 
     [Theory]

@@ -9,6 +9,7 @@ using System.Reflection;
 using DRAVEDEX.AssetManagement;
 using DRAVEDEX.Data;
 using DRAVEDEX.FX;
+using DRAVEDEX.Game;
 using DRAVEDEX.Game.Achievements;
 using DRAVEDEX.Game.InventorySystem;
 using DRAVEDEX.Monetization;
@@ -49,10 +50,10 @@ public class PlatformTests
 
     static GameObject Go(string path) => Scene.Find(path);
 
-    // Job 1: the stats arrive a frame after the request, naming the achievements; a reached stat
-    // unlocks and stores; without Steam only the local flag is set.
+    // Job 1: the stats arrive a frame after the request, naming the achievements; selling the first
+    // cake unlocks its achievement and stores; without Steam only the local flag is set.
     [Fact]
-    public void AchievementsArriveFromSteamAndAReachedStatUnlocksAndStores()
+    public void AchievementsArriveFromSteamAndTheFirstCakeSoldUnlocksAndStores()
     {
         Start(frames: 0);
         Achievements ach = Achievements.Instance;
@@ -64,8 +65,16 @@ public class PlatformTests
         Assert.Equal("Unlock \"Ach First Cake Sold\".", cake.desc);
         Assert.All(ach.achievements, a => Assert.False(a.achieved));
 
-        ach.numberOfCakesSold++;
-        ach.SaveStats();
+        BakedItem chocolateCake = Catalog.Get<BakedItem>("cake_chocolate");   // served as in BakeryTests
+        chocolateCake.RecipeLevel = 1;
+        Inventory.Bakery.Add(chocolateCake, 1);
+        Scene.Command("press Controllers/MainStateController MainStateController.SetState bakery");
+        BakeryController bakery = BakeryController.SharedInstance;
+        for (int i = 0; i < 500 && bakery.customersInQueue == 0; i++) Scene.Frames(1);
+        bakery.customerLine.GetChild(0).GetComponent<Customer>().order = new List<InventoryItem> { new InventoryItem { itemHash = "cake_chocolate", quantity = 1 } };
+        Click("Bakery/ScrollRect/content/Counter/CashRegister");
+        Click("Bakery/ScrollRect/content/Shelves/CakeStand/Slot1/SlotObject(Clone)");
+        Click("Popups/OrderReceipt/CompleteOrder");
         Scene.Frames(2);
         Assert.True(cake.achieved);
         Assert.True(SteamUserStats.GetAchievement("ACH_FIRST_CAKE_SOLD", out bool stored) && stored);
@@ -75,10 +84,10 @@ public class PlatformTests
         Assert.Contains("StoreStats - success", Logs);
 
         UnityEngine.Object.DestroyImmediate(Go("Controllers/SteamManager"));
-        ach.numberOfCustomersServed = 1;
+        ach.numberOfTimesLemonTreeHarvested = 1;
         ach.EvaluateAchievements();
-        Assert.True(ach.FindAchievement(AchievementKeys.ACH_FIRST_CUSTOMER).achieved);
-        Assert.True(SteamUserStats.GetAchievement("ACH_FIRST_CUSTOMER", out bool sent));
+        Assert.True(ach.FindAchievement(AchievementKeys.ACH_LEMON_HARVEST).achieved);
+        Assert.True(SteamUserStats.GetAchievement("ACH_LEMON_HARVEST", out bool sent));
         Assert.False(sent);
     }
 
@@ -129,8 +138,8 @@ public class PlatformTests
         Assert.Equal(2, Logs.Count(l => l == "Product is null"));
     }
 
-    // Job 4: submitting clears the field, plays the exit and shows the refusal; an empty code is asked
-    // for; the exit's end hides the popup.
+    // Job 4: submitting clears the field, plays the exit (which hides the popup) and shows the refusal;
+    // an empty code is asked for.
     [Fact]
     public void RedeemCodeIsRefusedWithTheFieldClearedAndThePopupClosed()
     {
@@ -144,7 +153,7 @@ public class PlatformTests
         Assert.Contains("Title \"Invalid Code\"", Popup);
         Assert.Contains("Text \"The code you entered is not valid.\"", Popup);
 
-        Scene.Command("press Popups/Popup_RedeemCode/Popup AnimationExitTransitionAssist.invokeEvent");
+        Scene.Wait(0.6f);
         Assert.False(Go("Popups/Popup_RedeemCode").activeSelf);
         Click("Popups/PopupManager/Popup/Button2");
 
@@ -214,28 +223,24 @@ public class PlatformTests
         Assert.Equal(thanked, Popup.Contains("Thank you very much!"));
     }
 
-    // Rule: once answered the survey is not asked again, also after a restart; each trigger is counted.
-    [Theory]
-    [InlineData("Button1")]
-    [InlineData("Button2")]
-    public void SurveyIsAskedUntilAnswered(string answer)
+    // Rule: the survey is asked only the first time trigger 0 is counted: quit while it shows, the
+    // next count (level 21) does not ask again; each count is kept.
+    [Fact]
+    public void SurveyIsAskedOnlyTheFirstTime()
     {
         string dir = Start();
         SurveyController.SharedInstance.IncrementTrigger(0);
-        Click("Popups/PopupManager/Popup/" + answer);
-        Click("Popups/PopupManager/Popup/Button1");
-        Assert.False(Go("Popups/PopupManager/Popup").activeSelf);
+        Assert.Contains("Text \"Are you enjoying this game?\"", Popup);
 
-        SurveyController.SharedInstance.IncrementTrigger(0);
-        Assert.False(Go("Popups/PopupManager/Popup").activeSelf);
         Start(dir);
         SurveyController.SharedInstance.IncrementTrigger(0);
         Assert.False(Go("Popups/PopupManager/Popup").activeSelf);
-        Assert.Equal(3, DataController.GetInt(SurveyController.DATA_KEY_TRIGGER + 0));
+        Assert.Equal(2, DataController.GetInt(SurveyController.DATA_KEY_TRIGGER + 0));
     }
 
     // Job 7: the LEDs in each mode, their themes and twinkling glow; the flickering lamp; the fading
-    // sign; the random trigger; the decor notice's exit; the asset manager spawned once.
+    // sign; the random trigger; the decor notice's exit, whose clip event deletes it; the asset manager
+    // spawned once.
     [Fact]
     public void LightsAndEffectsDoWhatTheyShould()
     {
@@ -277,17 +282,21 @@ public class PlatformTests
         GameObject notice = UnityEngine.Object.Instantiate(Go("Prefabs/DecorCycleFeatureNotice"), Scene.Outside.transform);
         GameObject animated = UnityEngine.Object.Instantiate(notice, Scene.Outside.transform);
         animated.AddComponent<Animator>();
+        animated.AddComponent<AnimationExitTransitionAssist>().triggerEvent.AddPersistentListener(animated.GetComponent<DecorCycleFeatureNotice>().Delete);
         Scene.Wait(2.1f);
         Assert.True(notice == null);
         Assert.Equal("Exit", animated.GetComponent<Animator>().LastTrigger);
+        animated.GetComponent<AnimationExitTransitionAssist>().invokeEvent();
+        Scene.Frames(1);
+        Assert.True(animated == null);
 
         Scene.Wait(6f);   // ten seconds in: the longest wait
         Assert.Equal("Ruffle", Go("Outside/Bird").GetComponent<Animator>().LastTrigger);
 
-        Assert.Single(Scene.AllComponents().OfType<AssetManager>().Where(a => a.gameObject.activeInHierarchy));
+        Assert.Single(Scene.AllComponents().OfType<AssetManager>(), a => a.gameObject.activeInHierarchy);
         Scene.Outside.AddComponent<AssetManagerPrefabChecker>().assetManagerPrefab = Go("Prefabs/AssetManager");
         Scene.Frames(1);
-        Assert.Single(Scene.AllComponents().OfType<AssetManager>().Where(a => a.gameObject.activeInHierarchy));
+        Assert.Single(Scene.AllComponents().OfType<AssetManager>(), a => a.gameObject.activeInHierarchy);
     }
 
     // Job 7: the sign's fade eases from clear to white and Reset starts it again.

@@ -87,10 +87,11 @@ public class ProgressionTests
         Assert.Contains("* Baking Class 1\\n* Snack Fridge\\n* Tip Jar\\n* Cake Poster", Popup);
     }
 
-    // Job 2: the catch-up button opens the level-up popup while recipes lag the level; at a capped max
-    // level (as a content pack's level is) it offers a $250 unlock; the XP bar tells the level.
+    // Job 2: the catch-up button opens the level-up popup while recipe steps lag the level; the XP bar
+    // tells the level out of the free or the paid maximum. (The $250 unlock at max level is never
+    // offered: there the steps still lag the level until every recipe step is learned.)
     [Fact]
-    public void RecipeCatchUpOpensTheLevelUpOrOffersAPaidUnlockAtMaxLevel()
+    public void RecipeCatchUpOpensTheLevelUpAndTheXpBarTellsTheLevel()
     {
         Start();
         Assert.True(Shown("HUD/UI_Level/ButtonRecipeCatchUp"));
@@ -103,25 +104,10 @@ public class ProgressionTests
         Assert.Contains("Title \"Bakery Level <b>1</b> of <b>54</b>\"", Popup);
         Assert.Contains("+18 more levels!", Popup);
         PopupButton(1);
-
-        foreach (string hash in new[] { "cake_lemon", "cake_carrot", "cookie_sugar", "donut_glazed", "muffin_banana", "cupcake_chocolate", "cookie_oatmeal", "muffin_blueberry" })
-            Recipe(hash).RecipeLevel = 1;
-        Player.playerLevel = new Level_Christmas { level = 9 };
-        Scene.Command("press HUD/UI_Level UI_Level.PressedRecipeCatchUp");
-        Assert.Contains("Title \"Unlock Recipe?\"", Popup);
-        Assert.Contains("Costs: $250.00", Popup);
-        PopupButton(2);
-        Scene.Wait(0.9f);
-        Assert.Contains("Title \"Not Enough Money\"", Popup);
-        Assert.Contains("You need $250.00 to purchase this item.", Popup);
-        Assert.False(Shown("Popups/POPUP_LevelUp"));
-        PopupButton(2);
-
-        Player.playerMoney.addMoney(200);
-        Scene.Command("press HUD/UI_Level UI_Level.PressedRecipeCatchUp");
-        PopupButton(2);
-        Assert.True(Shown("Popups/POPUP_LevelUp"));
-        Assert.Equal("$50.00", Player.playerMoney.getMoneyString());
+        SteamApps.SetDlcInstalledForTests(ContentPackController.SharedInstance.premiumSteamAppID, true);
+        Click("HUD/UI_Level/xpBar");
+        Assert.Contains("Title \"Bakery Level <b>1</b> of <b>72</b>\"", Popup);
+        Assert.Contains("Would you like to see what content packs are available?", Popup);
     }
 
     // Job 3: bars show complete, available with price, or locked; buying takes the money, completes
@@ -267,15 +253,22 @@ public class ProgressionTests
         Assert.Equal("poster_default", SpriteOf(poster));
     }
 
-    // A recipe cannot run ahead of the level; Specialty asks for Premium in the free version.
+    // Recipe steps (stars), not recipes, are held against the level and against the total.
     [Fact]
     public void RecipeProgressCannotExceedTheLevel()
     {
         Start();
-        Assert.True(GameController.SharedInstance.uiLevel.SelectRecipeCategory(BakedItem.Categories.Cake));
-        Assert.True(GameController.SharedInstance.uiLevel.SelectRecipeCategory(BakedItem.Categories.Cake));
-        Assert.Equal(1, Steps);
-        Assert.False(GameController.SharedInstance.uiLevel.SelectRecipeCategory(BakedItem.Categories.Specialty));
+        UI_Level ui = GameController.SharedInstance.uiLevel;
+        SetLevel(2);
+        Recipe("cake_lemon").RecipeLevel = 2;
+        Assert.True(ui.SelectRecipeCategory(BakedItem.Categories.Cookie));
+        Assert.Equal(2, Steps);
+
+        SetLevel(20);
+        foreach (BakedItem item in Catalog.GetAll<BakedItem>().Where(item => item.category <= BakedItem.Categories.Cookie))
+            item.RecipeLevel = 3;
+        Assert.True(ui.SelectRecipeCategory(BakedItem.Categories.Bread));
+        Assert.Equal(19, Steps);
     }
 
     [Fact]

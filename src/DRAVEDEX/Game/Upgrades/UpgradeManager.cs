@@ -29,18 +29,11 @@ namespace DRAVEDEX.Game.Upgrades
             UpdateUI();
         }
 
-        /// <summary>
-        /// Upgrades sorted by minLevel; equal levels keep catalogue order.
-        /// </summary>
-        List<Upgrade> Upgrades
-        {
-            get { return Catalog.GetAll<Upgrade>().OrderBy(upgrade => upgrade.minLevel).ToList(); }
-        }
-
         void UpdateUI()
         {
-            // Bars are made once and reused, each refreshed with its upgrade.
-            List<Upgrade> upgrades = Upgrades;
+            // Bars are made once and reused, each refreshed with its upgrade, in level order (equal
+            // levels keep catalogue order).
+            List<Upgrade> upgrades = Catalog.GetAll<Upgrade>().OrderBy(upgrade => upgrade.minLevel).ToList();
             for (int i = 0; i < upgrades.Count; i++)
             {
                 if (i >= upgradeBars.Count)

@@ -90,7 +90,7 @@ namespace DRAVEDEX.UI.PopupManagerSystem
         /// Closes the popup, then runs the pressed button's callback, then shows the next waiting
         /// popup (one the callback asks for waits behind those already waiting).
         /// </summary>
-        public void ButtonPressed(int index)
+        private void ButtonPressed(int index)
         {
             Action callback = current.buttons[index].callback;
             current = null;

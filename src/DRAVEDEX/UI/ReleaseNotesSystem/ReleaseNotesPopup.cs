@@ -12,7 +12,7 @@ namespace DRAVEDEX.UI.ReleaseNotesSystem
     /// </summary>
     public abstract class ReleaseNotesPopup : MonoBehaviour
     {
-        public const string DATA_KEY_LAST_RELEASE_SHOWN = "ReleaseNotes_LastShown";
+        private const string DATA_KEY_LAST_RELEASE_SHOWN = "ReleaseNotes_LastShown";
 
         public ReleaseHistory releaseHistory;
         public int selectedIndex;

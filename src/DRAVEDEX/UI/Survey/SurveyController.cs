@@ -4,13 +4,12 @@ using DRAVEDEX.Data;
 namespace DRAVEDEX.UI.Survey
 {
     /// <summary>
-    /// Counts the survey triggers (saved) and asks the survey when trigger 0 is counted, until it
-    /// has been answered.
+    /// Counts the survey triggers (saved) and asks the survey the first time trigger 0 is counted,
+    /// so it is asked once.
     /// </summary>
     public class SurveyController : MonoBehaviour
     {
         public const string DATA_KEY_TRIGGER = "SurveyTrigger_";
-        public const string DATA_KEY_ANSWERED = "SurveyAnswered";
 
         public static SurveyController SharedInstance;
 
@@ -28,7 +27,7 @@ namespace DRAVEDEX.UI.Survey
             DataController.Save();
             Debug.Log("Survey trigger " + index + ": " + count);
 
-            if (index == 0 && !DataController.GetBool(DATA_KEY_ANSWERED))
+            if (index == 0 && count == 1)
             {
                 surveyPopups.DisplaySurveyPopup();
             }

@@ -1,11 +1,10 @@
 using UnityEngine;
-using DRAVEDEX.Data;
 
 namespace DRAVEDEX.UI.Survey
 {
     /// <summary>
-    /// The survey's answers: Yes leads to the rating request, No to the feedback invitation;
-    /// either one answers the survey, so it is not asked again. Subclasses lay out the popups.
+    /// The survey's answers: Yes leads to the rating request, No to the feedback invitation.
+    /// Subclasses lay out the popups.
     /// </summary>
     public abstract class SurveyPopups : MonoBehaviour
     {
@@ -20,13 +19,11 @@ namespace DRAVEDEX.UI.Survey
 
         public void Yes()
         {
-            Answered();
             DisplayYesPopup();
         }
 
         public void No()
         {
-            Answered();
             DisplayNoPopup();
         }
 
@@ -44,12 +41,6 @@ namespace DRAVEDEX.UI.Survey
         public void OpenFeedbackURL()
         {
             Application.OpenURL(feedbackURL);
-        }
-
-        void Answered()
-        {
-            DataController.SetBool(SurveyController.DATA_KEY_ANSWERED, true);
-            DataController.Save();
         }
     }
 }

@@ -134,7 +134,7 @@ public static partial class Scene
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsInitOnly || f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), false)) continue;
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                 object value = f.GetValue(target);
                 if (value is UnityEngine.Object uo ? uo != null : value != null) continue;

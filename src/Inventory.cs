@@ -27,6 +27,13 @@ public class Inventory : Inventories
         Snacks = snacks;
     }
 
+    private void OnApplicationQuit()
+    {
+        // A save still held back by the delay is written before the game closes.
+        if (saveRequested)
+            inventoryData.SaveData();
+    }
+
     /// <summary>
     /// The bakery is the only owner of inventories, so a local inventory needs no tag of its own.
     /// </summary>

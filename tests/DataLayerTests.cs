@@ -60,7 +60,7 @@ public class DataLayerTests
         Assert.True(snacks.Merge(1, colaSlot));                 // different items swap
         Assert.Equal(new[] { ("soda_cola", 1), ("water", colaSlot) }, snacks.inventory.Select(i => (i.itemHash, i.slot)));
 
-        Scene.Wait(3);
+        Scene.Quit();                                           // the save held back is written on quit
         string file = File.ReadAllText(Path.Combine(dir, InventoryData.MainSaveFileName)).Trim();
         string json = SecurityManager.XOR_EncryptDecrypt((string)new InventoryData().StringToObject(file), "(Inventory)");
         Assert.Contains("\"soda_cola\"", json);
@@ -170,7 +170,7 @@ public class DataLayerTests
     [InlineData(3723, 2, TimeSystem.TimeStringType.OneLetter, "1h 2m")]
     [InlineData(3723, 0, TimeSystem.TimeStringType.OneLetter, "1h 2m 3s")]
     [InlineData(3605, 0, TimeSystem.TimeStringType.OneLetter, "1h 5s")]
-    [InlineData(0, 2, TimeSystem.TimeStringType.OneLetter, "0s")]
+    [InlineData(0, 2, TimeSystem.TimeStringType.OneLetter, "")]
     public void TimeStrings(int seconds, int parts, TimeSystem.TimeStringType type, string expected)
     {
         Assert.Equal(expected, TimeSystem.secondsToTimeString(seconds, parts, type));

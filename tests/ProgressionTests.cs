@@ -182,6 +182,7 @@ public class ProgressionTests
         Click("Popups/POPUP_Finance/PopularItems/Item2");
         Assert.Contains("You need the upgrade\\n<b><size=150%>'Market Research 1'</size></b>", Popup);
         PopupButton(2);
+        Assert.Equal("Level 3", Text("Popups/POPUP_Finance/PopularItems/Item2/timerText"));
 
         string bar = "Popups/POPUP_Finance/RecipeList/scrollRect/content/ItemFinanceBar(Clone)";
         Assert.Equal("Chocolate Cake", Text(bar + "/titleText"));

@@ -10,7 +10,7 @@ namespace DRAVEDEX.Utility
 
         /// <summary>
         /// Minimal gives a clock, "4:05" or "1:02:03" past an hour. OneLetter gives "1h 2m 3s",
-        /// leaving out zero parts and keeping at most maxParts of them (0 keeps all).
+        /// leaving out zero parts (so zero gives "") and keeping at most maxParts of them (0 keeps all).
         /// </summary>
         public static string secondsToTimeString(int seconds, int maxParts, TimeStringType type)
         {
@@ -37,7 +37,7 @@ namespace DRAVEDEX.Utility
                     parts++;
                 }
             }
-            return parts > 0 ? text : "0s";
+            return text;
         }
     }
 }

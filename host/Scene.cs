@@ -212,10 +212,7 @@ public static partial class Scene
                 return "";
             case "type":
                 string[] t = rest.Split(' ', 2);
-                GameObject field = Find(t[0]);
-                string text = t.Length > 1 ? t[1] : "";
-                if (field.GetComponent<InputField>() != null) field.GetComponent<InputField>().text = text;
-                else field.GetComponent<TMP_InputField>().text = text;
+                Find(t[0]).GetComponent<InputField>().text = t.Length > 1 ? t[1] : "";
                 Frames(1);
                 return "";
             case "wait":

@@ -19,7 +19,7 @@ namespace UnityEngine.AddressableAssets
                 asset = MakeAsset(typeof(TObject), address);
                 loaded[cacheKey] = asset;
             }
-            return new AsyncOperationHandle<TObject>((TObject)asset, asset != null);
+            return new AsyncOperationHandle<TObject>((TObject)asset);
         }
 
         static object MakeAsset(Type type, string address)
@@ -39,7 +39,6 @@ namespace UnityEngine.AddressableAssets
         }
 
         public static void Release<TObject>(AsyncOperationHandle<TObject> handle) { }
-        public static void Release<TObject>(TObject obj) { }
 
         internal static void ClearCache() => loaded.Clear();
     }
@@ -47,35 +46,15 @@ namespace UnityEngine.AddressableAssets
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public enum AsyncOperationStatus { None, Succeeded, Failed }
-
     public struct AsyncOperationHandle<TObject>
     {
         readonly TObject result;
-        readonly bool valid;
-        readonly bool succeeded;
 
-        internal AsyncOperationHandle(TObject result, bool succeeded)
+        internal AsyncOperationHandle(TObject result)
         {
             this.result = result;
-            this.succeeded = succeeded;
-            valid = true;
         }
-
-        public TObject Result => result;
-        public bool IsDone => valid;
-        public bool IsValid() => valid;
-        public float PercentComplete => valid ? 1f : 0f;
-        public AsyncOperationStatus Status => !valid ? AsyncOperationStatus.None
-            : succeeded ? AsyncOperationStatus.Succeeded : AsyncOperationStatus.Failed;
 
         public TObject WaitForCompletion() => result;
-
-        /// <summary>Already complete, so a handler is called as soon as it is added.</summary>
-        public event Action<AsyncOperationHandle<TObject>> Completed
-        {
-            add { value?.Invoke(this); }
-            remove { }
-        }
     }
 }

@@ -15,20 +15,11 @@ namespace UnityEngine.UI
         public virtual void SetNativeSize() { }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         float fill = 1f;
 
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public bool fillClockwise { get; set; } = true;
-        public int fillOrigin { get; set; }
         public bool preserveAspect { get; set; }
         public bool useSpriteMesh { get; set; }
 
@@ -37,16 +28,9 @@ namespace UnityEngine.UI
             get => fill;
             set => fill = Mathf.Clamp01(value);
         }
-
-        /// <summary>Sizes the RectTransform to the sprite's rect, when the sprite has one.</summary>
-        public override void SetNativeSize()
-        {
-            if (sprite != null && sprite.rect.width > 0 && sprite.rect.height > 0)
-                rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
-        }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string content = "";
 
@@ -55,13 +39,11 @@ namespace UnityEngine.UI
             get => content;
             set => content = value ?? "";
         }
-
-        public int fontSize { get; set; } = 14;
     }
 
     public class Selectable : UIBehaviour
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
         public bool interactable { get; set; } = true;
         public Transition transition { get; set; } = Transition.ColorTint;
@@ -82,7 +64,7 @@ namespace UnityEngine.UI
         public virtual bool IsInteractable() => interactable;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -98,32 +80,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
-
-        string content = "";
-
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public int characterLimit { get; set; }
-
-        /// <summary>Setting the text sends onValueChanged when it changes, as in Unity.</summary>
-        public string text
-        {
-            get => content;
-            set
-            {
-                string next = value ?? "";
-                if (characterLimit > 0 && next.Length > characterLimit) next = next.Substring(0, characterLimit);
-                if (next == content) return;
-                content = next;
-                onValueChanged.Invoke(content);
-            }
-        }
-
-        public void SetTextWithoutNotify(string value) => content = value ?? "";
+        public string text { get; set; } = "";
     }
 
     public class ScrollRect : UIBehaviour
@@ -131,10 +88,8 @@ namespace UnityEngine.UI
         Vector2 normalized = new Vector2(0f, 1f);
 
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
 
         public Vector2 normalizedPosition
         {
@@ -148,22 +103,12 @@ namespace UnityEngine.UI
             set => normalizedPosition = new Vector2(value, normalized.y);
         }
 
-        public float verticalNormalizedPosition
-        {
-            get => normalized.y;
-            set => normalizedPosition = new Vector2(normalized.x, value);
-        }
-
-        public void StopMovement() => velocity = Vector2.zero;
+        public void StopMovement() { }
     }
 
-    public abstract class BaseMeshEffect : UIBehaviour { }
-
-    public class Shadow : BaseMeshEffect
+    public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
-        public bool useGraphicAlpha { get; set; } = true;
     }
 
     public class Outline : Shadow { }

@@ -1,5 +1,5 @@
 // Stands in for Unity's asset types: ScriptableObject (with Awake/OnEnable on creation), and
-// Sprite, Texture, Texture2D, AudioClip and RuntimeAnimatorController as named blank placeholders.
+// Sprite, Texture and RuntimeAnimatorController as named blank placeholders.
 using System;
 
 namespace UnityEngine
@@ -36,41 +36,12 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
+    public class Texture : Object { }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         /// <summary>A blank sprite; set its name.</summary>
         public Sprite() { }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => new Sprite { texture = texture, rect = rect, pivot = pivot };
-    }
-
-    public sealed class AudioClip : Object
-    {
-        /// <summary>Seconds; 0 when unknown (a source playing it then plays until stopped).</summary>
-        public float length { get; private set; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, length = frequency > 0 ? lengthSamples / (float)frequency : 0f };
     }
 
     public class RuntimeAnimatorController : Object { }

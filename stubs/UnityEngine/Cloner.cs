@@ -47,7 +47,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name);
             go.tag = source.tag;
-            go.layer = source.layer;
             go.SetActiveSilently(source.activeSelf);
             if (parent != null)
             {
@@ -63,7 +62,6 @@ namespace UnityEngine
                 if (c is Transform || c.destroyed) continue;
                 var copy = (Component)Create(c.GetType());
                 copy.gameObject = go;
-                if (c is Behaviour b) ((Behaviour)copy).isEnabled = b.isEnabled;
                 go.components.Add(copy);
                 EngineLoop.Track(copy);
                 map[c] = copy;

@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Component, Behaviour and MonoBehaviour: the parts attached to a
-// GameObject, their enabled state, and the scripts' coroutines.
+// GameObject and the scripts' coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,34 +26,11 @@ namespace UnityEngine
         internal override string GetObjectName() => owner != null ? owner.name : "";
         internal override void SetObjectName(string value) { if (owner != null) owner.name = value; }
 
-        public bool CompareTag(string tag) => owner.tag == tag;
-
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
     {
-        [NonSerialized] internal bool isEnabled = true;
-
-        public bool enabled
-        {
-            get => isEnabled;
-            set
-            {
-                if (isEnabled == value) return;
-                isEnabled = value;
-                if (owner != null && !destroyed) EngineLoop.RefreshComponent(this);
-            }
-        }
-
         public bool isActiveAndEnabled => enableSent;
     }
 

@@ -1,6 +1,6 @@
 // Stands in for the Unity player loop (not Unity API): the scene registry, script messages
-// (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationPause,
-// OnApplicationQuit), deferred destruction and the frame step a host calls, plus the host's
+// (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationQuit),
+// deferred destruction and the frame step a host calls, plus the host's
 // handles on input, the data folder, quitting and the scene roots.
 using System;
 using System.Collections;
@@ -40,11 +40,8 @@ namespace UnityEngine
         /// <summary>Sets Application.persistentDataPath (created if missing); PlayerPrefs reload from there.</summary>
         public static void SetDataPath(string path) => Application.SetDataPath(path);
 
-        /// <summary>Holds the key down for the next Step only: GetKeyDown/GetKey are true during it.</summary>
+        /// <summary>Holds the key down for the next Step only: GetKeyDown is true during it.</summary>
         public static void PressKey(KeyCode key) => Input.PressKey(key);
-
-        /// <summary>Holds (or releases) a mouse button from the next Step on.</summary>
-        public static void SetMouseButton(int button, bool down) => Input.SetMouse(button, down);
 
         /// <summary>Runs one frame of `deltaTime` seconds.</summary>
         public static void Step(float deltaTime)
@@ -109,9 +106,6 @@ namespace UnityEngine
             inStep = false;
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to the scripts on active GameObjects.</summary>
-        public static void SendApplicationPause(bool paused) => Broadcast("OnApplicationPause", paused);
-
         /// <summary>Sends OnApplicationQuit to the scripts on active GameObjects and writes PlayerPrefs.</summary>
         public static void SendApplicationQuit()
         {
@@ -171,7 +165,7 @@ namespace UnityEngine
             if (c is Behaviour b) behaviours.Add(b);
         }
 
-        /// <summary>Brings every component under `go` in line with its active/enabled state.</summary>
+        /// <summary>Brings every component under `go` in line with its active state.</summary>
         internal static void RefreshActivation(GameObject go)
         {
             if (go.destroyed) return;
@@ -191,7 +185,7 @@ namespace UnityEngine
                 if (c.destroyed) return;
                 active = c.gameObject.activeInHierarchy;
             }
-            bool wanted = active && (!(c is Behaviour b) || b.isEnabled);
+            bool wanted = active;
             if (wanted && !c.enableSent)
             {
                 c.enableSent = true;
@@ -251,7 +245,6 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj, float delay)
         {
-            obj.destroyPending = true;
             pendingDestroys.Add(new KeyValuePair<Object, double>(obj, Time.timeAsDouble + Math.Max(0f, delay)));
         }
 

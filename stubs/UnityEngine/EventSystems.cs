@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.EventSystems: UIBehaviour (the base of the UI components), the
 // EventSystem with its current selection (set by the host), and
-// the pointer handler interfaces.
+// the PointerEventData a click carries.
 using UnityEngine;
 
 namespace UnityEngine.EventSystems
@@ -39,20 +39,8 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject => EventSystem.current.currentSelectedGameObject;
+        public PointerEventData(EventSystem eventSystem) { }
     }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-    }
-
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 }

@@ -11,22 +11,17 @@ namespace UnityEngine
         readonly RectTransform rectTransform;
         bool active = true;
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             rectTransform = new RectTransform();
             rectTransform.gameObject = this;
             this.components.Add(rectTransform);
             EngineLoop.Register(this);
-            foreach (Type type in components) AddComponent(type);
         }
 
         public Transform transform => rectTransform;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public bool activeSelf => active;
 
@@ -49,8 +44,6 @@ namespace UnityEngine
         }
 
         internal void SetActiveSilently(bool value) => active = value;
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -79,12 +72,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -136,12 +123,6 @@ namespace UnityEngine
             foreach (GameObject go in EngineLoop.AllGameObjects())
                 if (go.tag == tag && go.activeInHierarchy) list.Add(go);
             return list.ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(tag);
-            return found.Length > 0 ? found[0] : null;
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stands in for UnityEngine.Object: the base of everything the engine owns, with Unity's
 // "destroyed equals null" comparison, Destroy/Instantiate and the object searches.
 using System;
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -13,12 +12,9 @@ namespace UnityEngine
 
     public class Object
     {
-        static int nextId = 1;
-        readonly int instanceId = nextId++;
         string objectName = "";
 
         [NonSerialized] internal bool destroyed;
-        [NonSerialized] internal bool destroyPending;
 
         public string name
         {
@@ -28,8 +24,6 @@ namespace UnityEngine
 
         internal virtual string GetObjectName() => objectName;
         internal virtual void SetObjectName(string value) => objectName = value ?? "";
-
-        public int GetInstanceID() => instanceId;
 
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
@@ -46,7 +40,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         // Destruction: deferred to the end of the frame (or until `t` seconds of game time pass).
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -69,10 +62,6 @@ namespace UnityEngine
         // Without a parent the copy keeps the original's world position; under one, its local one.
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-            => (T)Clone(original, parent, instantiateInWorldSpace);
-        public static Object Instantiate(Object original) => Clone(original, null, true);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
 
         static Object Clone(Object original, Transform parent, bool worldSpace)
         {
@@ -81,21 +70,12 @@ namespace UnityEngine
         }
 
         // Searches: only objects in active GameObjects, as in Unity.
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
         public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
 
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
             foreach (Object o in EngineLoop.FindObjects(type, includeInactive)) return o;
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (Object o in EngineLoop.FindObjects(typeof(T), false)) list.Add((T)o);
-            return list.ToArray();
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.PlayerPrefs: typed key/value pairs kept in PlayerPrefs.json under
 // Application.persistentDataPath, read on first use and written at the end of each frame in
-// which something changed (and on Save, on quit and on EngineLoop.Reset).
+// which something changed (and on quit and on EngineLoop.Reset).
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -42,23 +42,13 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static void SetInt(string key, int value)
         {
             DeleteKey(key);
             Data.ints[key] = value;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Data.floats[key] = value;
         }
 
         public static void SetString(string key, string value)
@@ -76,15 +66,6 @@ namespace UnityEngine
             Data.strings.Remove(key);
             dirty = true;
         }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            storePath = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-            dirty = true;
-        }
-
-        public static void Save() => Flush();
 
         internal static void Flush()
         {

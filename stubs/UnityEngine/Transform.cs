@@ -21,7 +21,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
 
         public Transform GetChild(int index)
@@ -79,7 +78,6 @@ namespace UnityEngine
 
         public int GetSiblingIndex() => EngineLoop.Siblings(this).IndexOf(this);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public void SetSiblingIndex(int index)
         {
@@ -116,8 +114,6 @@ namespace UnityEngine
             if (this is RectTransform to && source is RectTransform from)
             {
                 to.sizeDelta = from.sizeDelta;
-                to.anchorMin = from.anchorMin;
-                to.anchorMax = from.anchorMax;
                 to.pivot = from.pivot;
             }
         }
@@ -126,8 +122,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         // The anchors are taken to sit on the parent's pivot, so this is localPosition's x and y.

@@ -51,7 +51,7 @@ public class BakerySlotManager : MonoBehaviour
         Refresh();
     }
 
-    void Refresh()
+    public void Refresh()
     {
         slotObjects.Clear();
         Dictionary<Slot, InventoryItem> shown = new Dictionary<Slot, InventoryItem>();

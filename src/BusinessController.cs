@@ -173,7 +173,7 @@ public class BusinessController : MonoBehaviour
         item.timeRemaining = 0f;
     }
 
-    void PopularItemChanged()
+    public void PopularItemChanged()
     {
         if (OnPopularItemChange != null) {
             OnPopularItemChange();

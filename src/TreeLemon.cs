@@ -53,9 +53,8 @@ public class TreeLemon : MonoBehaviour {
     private void Init() {
         DataController.OnLoaded -= Init;
 
-        // Only the ripe flag is restored from the stored value; timeCount itself is never read
-        // back from it.
         int store = DataController.GetInt(DATA_KEY);
+        timeCount = store;
         if (store >= SECONDS_TO_LEMONS) {
             hasLemons = true;
             treeImage.sprite = treeLemons;

@@ -295,6 +295,16 @@ public class BakeryTests : IDisposable
         slot.RemovePreferredSlotOverride();
         Assert.Null(slot.PreferredItem);
         Assert.Equal("", DataController.GetString("PreferredSlot3Shelf2"));
+
+        // The snack basket bought in the bakery offers its restock at once.
+        PlayerDataController.SharedInstance.playerLevel.level = 3;
+        PlayerDataController.SharedInstance.playerMoney.addMoney(250);
+        Click("HUD/ButtonUpgrades");
+        Scene.Press(Scene.Find("Popups/POPUP_Upgrades/scrollRect/content").GetComponentsInChildren<UpgradeBar>()
+            .First(bar => bar.titleText.text == "Snack Basket").gameObject, "UpgradeBar.ButtonPress", null);
+        Click("Popups/PopupManager/Popup/Button2");
+        Click("Popups/POPUP_Upgrades/ButtonClose");
+        Assert.True(Shown(Shelves + "SnackBasket/Slot1/PlaceItemButton(Clone)"));
     }
 
     // Job 6: a shelf item shows its stars, "have / total" and price each; edit price opens the

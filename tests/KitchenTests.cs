@@ -290,20 +290,28 @@ public class KitchenTests
         Assert.InRange(Oven1.TimeRemaining, 145, 150);
     }
 
-    // Job 6: lemons after 30 minutes of game time; before that a press does nothing.
+    // Job 6: lemons after 30 minutes of game time, also across a restart; before that a press does
+    // nothing.
     [Fact]
     public void LemonTreeGivesLemonJuiceAfterThirtyMinutes()
     {
-        // The tree's growth is static; set it to a fresh launch's.
-        foreach (FieldInfo f in typeof(TreeLemon).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            f.SetValue(null, Activator.CreateInstance(f.FieldType));
-        Start();
+        // The tree's growth is static; each launch sets it to a fresh launch's.
+        string Launch(string dir = null)
+        {
+            foreach (FieldInfo f in typeof(TreeLemon).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+                f.SetValue(null, Activator.CreateInstance(f.FieldType));
+            return Start(dir);
+        }
+        string dir = Launch();
         string tree = "Outside/ScrollRect/content/TreeLemon";
         Click(tree);
         Assert.Equal(0, Pantry("lemon_juice"));
         Assert.Null(PopupTitle);
 
-        Scene.Wait(30 * 60.1f + 1);     // a minute is counted once its 60 s are reached, frame by frame
+        Scene.Wait(20 * 60.1f);         // a minute is counted once its 60 s are reached, frame by frame
+        Scene.Quit();
+        Launch(dir);                    // the 20 minutes grown are restored
+        Scene.Wait(10 * 60.1f + 1);
         Assert.Equal("treeLemons", Scene.Find(tree).GetComponent<Image>().sprite.name);
         Click(tree);
         Assert.Equal(32 * 4, Pantry("lemon_juice"));

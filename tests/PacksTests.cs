@@ -25,7 +25,11 @@ public class PacksTests : IDisposable
         Application.logMessageReceived += Logged;
     }
 
-    public void Dispose() => Application.logMessageReceived -= Logged;
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Logged;
+        SteamAPI.ResetForTests();
+    }
 
     void Logged(string text, string stack, LogType type) => logs.Add(text);
 

@@ -192,6 +192,14 @@ public class ProgressionTests
         Assert.Equal("disabledStarSprite", SpriteOf(bar + "/star2"));
         Click("Popups/POPUP_Finance/Tabs/Cookie");
         Assert.True(Shown("Popups/POPUP_Finance/RecipeList/noRecipesMessage"));
+
+        // Buying Market Research 1 opens the second slot, and the badge counts it at once.
+        SetLevel(3);
+        Player.playerMoney.addMoney(250);
+        Click("HUD/ButtonUpgrades");
+        Buy("Market Research 1");
+        PopupButton(2);
+        Assert.Equal((true, "1"), (Shown("HUD/ButtonFinance/Notify"), Text("HUD/ButtonFinance/Notify/Text")));
     }
 
     // Job 5: a guide shows once its required guide is complete and its level reached, fires its

@@ -134,6 +134,9 @@ namespace DRAVEDEX.Game.Upgrades
             SoundManager.SharedInstance.PlaySound(SoundKeys.buy);
             Debug.Log("Purchased upgrade '" + upgrade.upgradeName + "'");
             UpdateUI();
+            // A bought upgrade can open a popular-item slot or the fridge and basket slots.
+            BusinessController.SharedInstance.PopularItemChanged();
+            BakeryController.SharedInstance.bakerySlotManager.Refresh();
         }
 
         void Popup(Upgrade upgrade, string title, string text)

@@ -377,8 +377,8 @@ public class BakedItem : SlotItem {
             } else {
                 int stars = picked_item.HowManyStars;
                 if (stars == 1) { //We want to avoid cases where the player has all 2* crafts, but we end up continously adding 1* crafts.
-                    // This count applies the premium filter, but the items list does not.
-                    if ((float)NumberOfRecipes<T>(category, true, false, false)/(float)items.Count >= 0.5f) { //At least half of the category items have been unlocked.
+                    // Premium recipes are counted, as they are in the items list.
+                    if ((float)NumberOfRecipes<T>(category, true, false, true)/(float)items.Count >= 0.5f) { //At least half of the category items have been unlocked.
                         itemToReturn = picked_item;
                         break;
                     }

@@ -45,6 +45,8 @@ public class DecorationAnchor : MonoBehaviour {
 		if(BakeryController.SharedInstance != null) {
 			BakeryController.SharedInstance.OnServingCustomerStatusChange -= HandleOnServingCustomerStatusChange;
 		}
+
+		DataController.OnLoaded -= HandleOnPackActivated;
 	}
 
 	private void HandleOnPackActivated() {
@@ -207,6 +209,10 @@ public class DecorationAnchor : MonoBehaviour {
 								Debug.LogWarning("ImageClickThroughSwitch not found on decoration object.");
 							}
 						}
+					}
+
+					if (newDecor == null) {
+						continue;
 					}
 
 					newDecor.transform.SetParent(go.transform);

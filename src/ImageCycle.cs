@@ -30,6 +30,10 @@ public class ImageCycle : MonoBehaviour {
         // The index is saved per imageID, so each ImageCycle needs a distinct imageID to keep its
         // own choice.
         index = DataController.GetInt("imagecycle" + imageID, 0, true);
+        // A saved index past a shortened list starts again from the first image.
+        if (index >= imageCycleObjects.Count) {
+            index = 0;
+        }
         UpdateImage();
     }
 

@@ -23,8 +23,9 @@ public class IngredientBar : MonoBehaviour {
         if (amount < 1 && amount > 0 && ingredientItem.divisor > 1) {
             if(quantity == 1) {
                 text += "1/" + ingredientItem.divisor.ToString() + " " + ingredientItem.measureSuffixSingular;
-            } else if(quantity == 2){
-                // Two parts are written as the halved fraction, e.g. 2 with divisor 4 reads "1/2".
+            } else if(quantity == 2 && ingredientItem.divisor % 2 == 0){
+                // Two parts of an even divisor are written as the halved fraction, e.g. 2 with
+                // divisor 4 reads "1/2".
                 text += "1/" + (ingredientItem.divisor / 2).ToString() + " " + ingredientItem.measureSuffixSingular;
             } else {
                 text += quantity.ToString() + "/" + ingredientItem.divisor.ToString() + " " + ingredientItem.measureSuffixPlural;
@@ -45,7 +46,7 @@ public class IngredientBar : MonoBehaviour {
                 if(text != "") {
                     text += " +";
                 }
-                if(remainder == 2) {
+                if(remainder == 2 && ingredientItem.divisor % 2 == 0) {
                     text += " " + (remainder / 2).ToString() + "/" + (ingredientItem.divisor / 2).ToString();
                 } else {
                     text += " " + remainder.ToString() + "/" + ingredientItem.divisor.ToString();

@@ -570,9 +570,9 @@ public class OrderReceipt : MonoBehaviour
                             }
                         }
 
-                        // Integer division happens before the multiplication, so 10 credits for a
-                        // batch of 6 gives 1 per unit and the remainder is lost.
-                        bonusCurrency += (itemAsBakedGood.getBonusCurrencyCredits() / itemAsBakedGood.makesQuantity) * inventoryItem.quantity;
+                        // Credits are shared per unit like experience, e.g. 10 for a batch of 6
+                        // gives 5 for 3 units.
+                        bonusCurrency += Mathf.RoundToInt(itemAsBakedGood.getBonusCurrencyCredits() / (float)itemAsBakedGood.makesQuantity * inventoryItem.quantity);
 
                         //increment achievement stats
                         switch (itemAsBakedGood.category)

@@ -428,6 +428,7 @@ public class Oven : MonoBehaviour
         {
             itemBaking = bakedItem;
             timeRemaining = itemBaking.BakeTime;
+            catchUpAmount = 0;
 
             // The break roll happens when a bake starts, so a bake that has begun always finishes
             // even if the oven breaks.

@@ -56,6 +56,8 @@ public class POPUP_CookBook : MonoBehaviour
         // position is forced to the top.
         StartCoroutine(DelayResetScroll());
         tabController.OnTabUpdate += HandleOnTabUpdate;
+        // A swap cut short by closing the popup must not block the next one.
+        isSwapping = false;
     }
 
     private void OnDisable()
@@ -167,14 +169,18 @@ public class POPUP_CookBook : MonoBehaviour
             else
             {
                 int bonus = selectedItem.getBonusCurrencyCredits();
-                // With no bonus or no pack manager the icon and text are left as they were, not
-                // hidden.
+                // With no bonus or no pack manager the icon and text are hidden.
                 if (bonus > 0 && ContentPackController.SharedInstance.CurrentPackManager != null)
                 {
                     bonusCurrencyIcon.sprite = ContentPackController.SharedInstance.CurrentPackManager.packCurrency.currencyIcon;
                     bonusCurrencyIcon.gameObject.SetActive(true);
                     bonusCurrencyText.text = "+" + bonus.ToString("N0");
                     bonusCurrencyText.gameObject.SetActive(true);
+                }
+                else
+                {
+                    bonusCurrencyIcon.gameObject.SetActive(false);
+                    bonusCurrencyText.gameObject.SetActive(false);
                 }
             }
             
@@ -270,7 +276,7 @@ public class POPUP_CookBook : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         ingredientsScrollRect.StopMovement();
-        ingredientsScrollRect.content.anchoredPosition = new Vector2(ingredientsScrollRect.content.position.x, 0f);
+        ingredientsScrollRect.content.anchoredPosition = new Vector2(ingredientsScrollRect.content.anchoredPosition.x, 0f);
     }
     public static void SetSelected(InventoryItem inventoryItem)
     {

@@ -210,9 +210,8 @@ public class RecipeList : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         scrollRect.StopMovement();
-        // Only y is reset to the top; x is taken from the content's world position, not its
-        // anchored position.
-        scrollRect.content.anchoredPosition = new Vector2(scrollRect.content.position.x, 0);
+        // Only y is reset to the top; x keeps its anchored position.
+        scrollRect.content.anchoredPosition = new Vector2(scrollRect.content.anchoredPosition.x, 0);
     }
 
     private void ClearContent()

@@ -75,8 +75,8 @@ public class ScrollDefault : MonoBehaviour
 
         // The difference between content and target in the scroll rect's local space is masked by
         // dir, so only the scroll axis moves and the other becomes zero.
-        scrollRect.content.anchoredPosition = (Vector2)scrollRect.transform.InverseTransformPoint(scrollRect.content.position)
-            - (Vector2)scrollRect.transform.InverseTransformPoint(target.position)
+        scrollRect.content.anchoredPosition = ((Vector2)scrollRect.transform.InverseTransformPoint(scrollRect.content.position)
+            - (Vector2)scrollRect.transform.InverseTransformPoint(target.position))
             * (Vector2)dir;
 
         if (updateSavedOffset)

@@ -23,6 +23,7 @@ public abstract class Singleton<T> : StaticInstance<T> where T : MonoBehaviour {
     protected override void Awake() {
         if (Instance != null) {
             Destroy(gameObject);
+            return;
         }
         base.Awake();
     }

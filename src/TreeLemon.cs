@@ -47,6 +47,9 @@ public class TreeLemon : MonoBehaviour {
             }
 
             Init();
+        } else {
+            // The shared state is already loaded, so this tree only shows it.
+            treeImage.sprite = hasLemons ? treeLemons : treeNormal;
         }
     }
 

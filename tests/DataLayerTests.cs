@@ -59,6 +59,12 @@ public class DataLayerTests
         Assert.True(snacks.Merge(waterSlot, 1));                // into the free slot 1
         Assert.True(snacks.Merge(1, colaSlot));                 // different items swap
         Assert.Equal(new[] { ("soda_cola", 1), ("water", colaSlot) }, snacks.inventory.Select(i => (i.itemHash, i.slot)));
+        Assert.False(snacks.Merge(1, 1));                       // dropped on its own slot: nothing changes
+        Assert.Equal(6, snacks.Count("soda_cola"));
+        snacks.maxNumberOfSlots = 4;                            // 25 needs 3 slots, 2 are free
+        Assert.False(snacks.Add(cola, 25));
+        Assert.Equal(2, snacks.inventory.Count);
+        snacks.maxNumberOfSlots = 0;
 
         Scene.Quit();                                           // the save held back is written on quit
         string file = File.ReadAllText(Path.Combine(dir, InventoryData.MainSaveFileName)).Trim();
@@ -66,16 +72,29 @@ public class DataLayerTests
         Assert.Contains("\"soda_cola\"", json);
 
         int flour = Inventory.Pantry.Count("flour");
-        string legacy = Inventory.Pantry.dataPrefixTag + "1";
-        PlayerPrefs.SetString(legacy + "ItemHash", "flour");
-        PlayerPrefs.SetInt(legacy + "Quantity", 5);
-        PlayerPrefs.SetInt(legacy + "Seed", 7);
+        string legacy = Inventory.Pantry.dataPrefixTag + "1", prefixed = Inventory.Pantry.InventoryID + "1";
+        foreach ((string key, int quantity) in new[] { (legacy, 5), (prefixed, 3) })   // both schemes, same index
+        {
+            PlayerPrefs.SetString(key + "ItemHash", "flour");
+            PlayerPrefs.SetInt(key + "Quantity", quantity);
+            PlayerPrefs.SetInt(key + "Seed", 7);
+        }
 
         Run(dir);
         Assert.Equal(new[] { ("soda_cola", 1, 6), ("water", colaSlot, 5) },
             Inventory.Snacks.inventory.Select(i => (i.itemHash, i.slot, i.quantity)));
-        Assert.Equal(flour + 5, Inventory.Pantry.Count("flour"));
+        Assert.Equal(flour + 8, Inventory.Pantry.Count("flour"));
         Assert.False(PlayerPrefs.HasKey(legacy + "ItemHash"));
+        Scene.Quit();
+        Run(dir);                                               // the migrated stacks were saved
+        Assert.Equal(flour + 8, Inventory.Pantry.Count("flour"));
+
+        Scene.Quit();                                           // a list saved as null starts empty
+        File.WriteAllText(Path.Combine(dir, InventoryData.MainSaveFileName), new InventoryData().ObjectToString(
+            SecurityManager.XOR_EncryptDecrypt("{\"" + Inventory.Pantry.InventoryID + "\":null}", "(Inventory)")));
+        Run(dir);
+        Assert.True(Inventory.Pantry.Add(Catalog.Get<IngredientItem>("flour"), 1));
+        Assert.Equal(1, Inventory.Pantry.Count("flour"));
     }
 
     // Job 2: secure data round-trips, with and without the device id, into a new run.

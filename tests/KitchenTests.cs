@@ -284,6 +284,7 @@ public class KitchenTests
 
         Start(dir);
         ToKitchen();
+        Oven1.CatchUp(600);                                            // handed to the empty oven itself
         BakeThrough(Unlock("cookie_sugar"));
         Scene.Command("press Controllers/MainStateController MainStateController.SetState bakery");
         ToKitchen();                                                   // reloads the oven's bake
@@ -331,6 +332,8 @@ public class KitchenTests
     [InlineData(8, 4, "2 CUPS")]
     [InlineData(0, 4, "0 CUPS")]
     [InlineData(3, 1, "3 CUPS")]
+    [InlineData(2, 3, "2/3 CUPS")]           // two parts halve only with an even divisor
+    [InlineData(7, 5, "1 + 2/5 CUPS")]
     public void QuantityStringsCountFractionsOfTheDivisor(int quantity, int divisor, string expected)
     {
         IngredientItem item = ScriptableObject.CreateInstance<IngredientItem>();

@@ -181,7 +181,7 @@ public class PacksTests : IDisposable
         Click(Cookies);
         Click("Popups/OrderReceipt/CompleteOrder");
         Assert.Equal(xp + Mathf.RoundToInt(xp / 12f * 3), PlayerDataController.SharedInstance.playerLevel.experience);
-        Assert.Equal(tokens + tokens / 12 * 3 + Manager.GetBonusCurrency(), Manager.packCurrency.Amount);
+        Assert.Equal(tokens + Mathf.RoundToInt(tokens / 12f * 3) + Manager.GetBonusCurrency(), Manager.packCurrency.Amount);
 
         GameController.SharedInstance.OpenPackDLC(DLC.Christmas);
         Click(Christmas + "AlreadyPurchased/ButtonActivate");

@@ -97,6 +97,8 @@ public class PlatformTests
     {
         Start();
         AdvertManager ads = AdvertManager.Instance;
+        new GameObject("AdvertManager").AddComponent<AdvertManager>();   // a second one is destroyed
+        Assert.Same(ads, AdvertManager.Instance);
         List<string> events = new List<string>();
         ads.OnPauseChange += pause => events.Add("pause " + pause);
         ads.OnAdFinished += reward => events.Add("reward " + reward);

@@ -109,8 +109,9 @@ public class StartTests
 
         Click("Outside/ScrollRect/content/Door");
         Assert.Equal("Open", Scene.Find("Outside/ScrollRect/content/Door").GetComponent<Animator>().LastTrigger);
-        Assert.True(states.isState(MainStateKeys.outside));   // still fading
-        Scene.Wait(1.2f);
+        Scene.Wait(0.7f);
+        Assert.True(states.isState(MainStateKeys.outside));   // still fading: the fade takes a second
+        Scene.Wait(0.5f);
         Assert.True(states.isState(MainStateKeys.bakery));
         Assert.True(Scene.Bakery.activeSelf);
         Assert.False(Scene.Outside.activeSelf);

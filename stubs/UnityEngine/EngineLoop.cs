@@ -1,5 +1,6 @@
 // Stands in for the Unity player loop (not Unity API): the scene registry, script messages
-// (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationQuit),
+// (Awake, OnEnable, Start, Update, LateUpdate, OnGUI once for layout and once for repaint, OnDisable,
+// OnDestroy, OnApplicationQuit),
 // deferred destruction and the frame step a host calls, plus the host's
 // handles on input, the data folder, quitting and the scene roots.
 using System;
@@ -64,8 +65,13 @@ namespace UnityEngine
                 Coroutines.RunFrame(false);
                 foreach (Behaviour b in behaviours.ToArray())
                     if (!b.destroyed && b.enableSent && b.startCalled) Send(b, "LateUpdate");
-                foreach (Behaviour b in behaviours.ToArray())
-                    if (!b.destroyed && b.enableSent) Send(b, "OnGUI");
+                foreach (EventType pass in new[] { EventType.Layout, EventType.Repaint })
+                {
+                    Event.current = new Event { type = pass };
+                    foreach (Behaviour b in behaviours.ToArray())
+                        if (!b.destroyed && b.enableSent) Send(b, "OnGUI");
+                }
+                Event.current = null;
                 AudioSource.AdvanceAll(Time.unscaledDeltaTime);
                 Coroutines.RunFrame(true);
                 ProcessDestroys();

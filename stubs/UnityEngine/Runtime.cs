@@ -1,5 +1,6 @@
 // Stands in for Unity's runtime services: Time, Random, Debug (to standard error), Application,
-// Screen, Input (driven by the host through EngineLoop) and GUI (nothing is drawn).
+// Screen, Input (driven by the host through EngineLoop), GUI (nothing is drawn) and the GUI event
+// that EngineLoop sets for each OnGUI pass.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -166,5 +167,13 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
 
         public static void DrawTexture(Rect position, Texture image) { }
+    }
+
+    public enum EventType { Repaint = 7, Layout = 8 }
+
+    public class Event
+    {
+        public static Event current { get; internal set; }
+        public EventType type { get; internal set; }
     }
 }

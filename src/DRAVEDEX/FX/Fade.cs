@@ -23,17 +23,18 @@ namespace DRAVEDEX.FX
 
             timer = 0;
             eventCalled = false;
+            isBeingDeleted = false;
         }
 
         void OnGUI() {
 
-            // OnGUI can run several times per frame, so timer may grow faster than real time.
-            timer += Time.deltaTime;
+            // OnGUI runs several times per frame, so the timer only advances on the repaint pass.
+            if (Event.current.type == EventType.Repaint)
+                timer += Time.deltaTime;
 
             if (timer >= duration) {
 
-                // isBeingDeleted is never cleared, so the delete coroutine starts only once per
-                // component even after re-enabling.
+                // isBeingDeleted is cleared in OnEnable, since disabling stops the delete coroutine.
                 if (deleteWhenDone && !isBeingDeleted) {
                     isBeingDeleted = true;
                     StartCoroutine(DelayDelete());

@@ -24,6 +24,7 @@ namespace DRAVEDEX.FX {
 
             timer = 0;
             eventCalled = false;
+            isBeingDeleted = false;
         }
 
         /// <summary>

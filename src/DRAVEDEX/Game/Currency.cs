@@ -30,12 +30,6 @@ namespace DRAVEDEX.Game
                 // Calculate for this event
                 int oldValue = _amount;
                 _amount = value;
-                int change = _amount - oldValue;
-
-                if (OnCurrencyChange != null)
-                {
-                    OnCurrencyChange(change);
-                }
 
                 // Clamp values
                 if (_amount < MIN_ALLOWED)
@@ -48,6 +42,14 @@ namespace DRAVEDEX.Game
                 {
                     _amount = MAX_ALLOWED;
                     Debug.LogWarning("Currency went above MAX_ALLOWED!");
+                }
+
+                // Listeners get the change after clamping, the same as what is stored.
+                int change = _amount - oldValue;
+
+                if (OnCurrencyChange != null)
+                {
+                    OnCurrencyChange(change);
                 }
             }
         }

@@ -152,6 +152,10 @@ namespace DRAVEDEX.Monetization
         public void OnUnityAdsShowFailure(string adUnitId, UnityAdsShowError error, string message)
         {
             Debug.Log($"Error showing Ad Unit {adUnitId}: {error.ToString()} - {message}");
+
+            // ShowAd paused the game and used up the loaded ad, so both are undone here.
+            LoadAd();
+            StaticInstance<AdvertManager>.Instance.TriggerOnPauseChange(false);
         }
 
         public void OnUnityAdsShowStart(string adUnitId) { }

@@ -273,8 +273,8 @@ namespace DRAVEDEX.Game.InventorySystem
         public void AddInventory(string key, List<InventoryItem> inventory)
         {
             Debug.Log("Adding Inventory: " + key);
-            // Dictionary.Add throws if the key already exists.
-            inventories.Add(key, inventory);
+            // Assigned by key, so a key stored with a null list is replaced instead of throwing.
+            inventories[key] = inventory;
             inventoryChanged = true;
         }
 

@@ -92,6 +92,7 @@ namespace DRAVEDEX.Game.InventorySystem
                     empty++;
                 }
 
+                ii = new InventoryItem();
                 if (ii.LoadOldPPData(this.InventoryID, index, autoGenerateSeed))
                 {
                     print("Found Deprecated Inventory item " + ii.itemHash);
@@ -138,6 +139,7 @@ namespace DRAVEDEX.Game.InventorySystem
                 ii.DeleteOldPPData(InventoryID, -1);
             }
 
+            isLoaded = true;
             if(addedDataMigration)
             {
                 // Forces an immediate save so the migrated items reach the data store before the
@@ -146,7 +148,6 @@ namespace DRAVEDEX.Game.InventorySystem
             }
             
             Debug.Log(this.gameObject.name + ": *** Inventory Loaded! ***");
-            isLoaded = true;
         }
 
         /// <summary>
@@ -221,7 +222,7 @@ namespace DRAVEDEX.Game.InventorySystem
                     isFull = true;
 
                 //Adding the item wouldn't exceed the Inventory Slot count, but the quantity would exceed the Inventory Slot count - Return False if so.
-                if (ii.item.inventoryStackLimit > 0 && ii.quantity / ii.item.inventoryStackLimit + inventory.Count > maxNumberOfSlots)
+                if (ii.item.inventoryStackLimit > 0 && (ii.quantity + ii.item.inventoryStackLimit - 1) / ii.item.inventoryStackLimit + inventory.Count > maxNumberOfSlots)
                     isFull = true;
             }
             
@@ -538,7 +539,8 @@ namespace DRAVEDEX.Game.InventorySystem
                 return true;
             }
             
-            if(ii1 != null && ii2 != null)
+            // Dropping a stack onto its own slot changes nothing.
+            if(ii1 != null && ii2 != null && ii1 != ii2)
             {
                 if(ii1.itemHash == ii2.itemHash && ii1.seed == ii2.seed)
                 {

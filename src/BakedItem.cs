@@ -270,13 +270,13 @@ public class BakedItem : SlotItem {
     /// zero. MainRecipe must be set.
     /// </summary>
     public Money getIngredientCost() {
-        Money lorlalin_cost = new Money(0,0);
+        Money cost = new Money(0,0);
         foreach (RecipeStep step in MainRecipe.recipeSteps) {
             if (step.ingredient != null) {
-                lorlalin_cost.addMoney(step.ingredient.regularRate * step.quantity);
+                cost.addMoney(step.ingredient.regularRate * step.quantity);
             }
         }
-        return lorlalin_cost;
+        return cost;
     }
 
     /// <summary>
@@ -284,8 +284,8 @@ public class BakedItem : SlotItem {
     /// division yield infinity or NaN.
     /// </summary>
     public float getEstimatedProfitPercent(bool multiplyBy100 = false) {
-        Money lorlalin_cost = getIngredientCost();
-        float margin = (getPriceWithMarkup().getMoneyValue() - lorlalin_cost.getMoneyValue()) / lorlalin_cost.getMoneyValue();
+        Money cost = getIngredientCost();
+        float margin = (getPriceWithMarkup().getMoneyValue() - cost.getMoneyValue()) / cost.getMoneyValue();
         if (multiplyBy100) {
             return margin*100;
         }

@@ -129,10 +129,10 @@ public abstract class CustomizeBakery : MonoBehaviour
 
             // selectedThemeName only changes when the group is found, so a missing group leaves
             // the previous category's name in the research popups.
-            ThemeGroup whattoget = ThemeController.SharedInstance.GetThemeGroup(selectedThemeType);
-            if (whattoget != null)
+            ThemeGroup themeGroup = ThemeController.SharedInstance.GetThemeGroup(selectedThemeType);
+            if (themeGroup != null)
             {
-                selectedThemeName = whattoget.DescName;
+                selectedThemeName = themeGroup.DescName;
                 researchBarText.text = selectedThemeName.ToUpper();
             }
         }

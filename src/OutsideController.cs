@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class OutsideController : MonoBehaviour {
-	public const float YOUR_ENTRY_BELL_VOLUME = 0.04f;
-	public const float YOUR_ENTRY_BELL_PITCH = 0.99f;
+	public const float ENTRY_BELL_VOLUME = 0.04f;
+	public const float ENTRY_BELL_PITCH = 0.99f;
 
 	public ScrollRect scrollRect;
 	public float centerPosX;
@@ -70,7 +70,7 @@ public class OutsideController : MonoBehaviour {
 	public void EnterBakery() {
 		// The state changes only after the fade to black finishes.
 		FXController.SharedInstance.RezFadeToBlack(OnBakeryEntered);
-		SoundManager.SharedInstance.PlaySound(SoundKeys.customer, YOUR_ENTRY_BELL_VOLUME, YOUR_ENTRY_BELL_PITCH);
+		SoundManager.SharedInstance.PlaySound(SoundKeys.customer, ENTRY_BELL_VOLUME, ENTRY_BELL_PITCH);
 		FXController.SharedInstance.EnterBakery();
 	}
 	void OnBakeryEntered() {

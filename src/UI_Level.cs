@@ -489,7 +489,7 @@ public class UI_Level : MonoBehaviour
 		else {
 			// The difference between the two counts is the number of extra levels premium would
 			// add, as shown in the message.
-			var _tempPaidMaxLevels = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true, true);
+			var paidMaxLevels = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true, true);
 			var maxPossibleLevels = BakedItem.NumberOfRecipes(BakedItem.Categories.Undefined, false, true);
 
 			// standard message
@@ -501,7 +501,7 @@ public class UI_Level : MonoBehaviour
 				},
 				new() {
 					$"Bakery Level <b>{PlayerDataController.SharedInstance.playerLevel.level}</b> of <b>{PlayerDataController.SharedInstance.playerLevel.MaxLevel}</b>",
-					$"Unlocking Premium would give you\n<size=130%>+{_tempPaidMaxLevels - maxPossibleLevels} more levels!</size>\n\nWould you like to learn more about Premium?"
+					$"Unlocking Premium would give you\n<size=130%>+{paidMaxLevels - maxPossibleLevels} more levels!</size>\n\nWould you like to learn more about Premium?"
 				}
 			);
 		}

@@ -52,8 +52,8 @@ public class UI_Money : MonoBehaviour
         // followed by the money string for 5.
         if (changeD < 0 || changeC < 0)
         {
-            Money tempmoney = new Money(Mathf.Abs(changeD), Mathf.Abs(changeC));
-            moneyTakenText.text = "-" + tempmoney.getMoneyString();
+            Money moneyTaken = new Money(Mathf.Abs(changeD), Mathf.Abs(changeC));
+            moneyTakenText.text = "-" + moneyTaken.getMoneyString();
             // Keeps the spent text up for about two seconds; Update clears it.
             timerDelay = 2;
         }

@@ -205,33 +205,33 @@ namespace DRAVEDEX.Game.InventorySystem
                 return;
             }
 
-            int deletingslot = 0;
+            int deletingSlot = 0;
 
             if (slotIndex == -1)
             {
-                deletingslot = slot;
+                deletingSlot = slot;
             }
             else
             {
-                deletingslot = slotIndex;
+                deletingSlot = slotIndex;
             }
 
             if (string.IsNullOrEmpty(itemHash))
             {
-                Debug.Log("Manually Deleting InventoryItem " + deletingslot.ToString());
+                Debug.Log("Manually Deleting InventoryItem " + deletingSlot.ToString());
             }
             else
             {
-                Debug.Log("Manually Deleting InventoryItem " + deletingslot.ToString() + "  ('" + itemHash + "')");
+                Debug.Log("Manually Deleting InventoryItem " + deletingSlot.ToString() + "  ('" + itemHash + "')");
             }
 
-            DataController.RemoveString(dataKey + deletingslot.ToString() + "ItemHash", true);
+            DataController.RemoveString(dataKey + deletingSlot.ToString() + "ItemHash", true);
 
-            DataController.RemoveInt(dataKey + deletingslot.ToString() + "Quantity", true);
+            DataController.RemoveInt(dataKey + deletingSlot.ToString() + "Quantity", true);
 
-            DataController.RemoveInt(dataKey + deletingslot.ToString() + "Slot", true);
+            DataController.RemoveInt(dataKey + deletingSlot.ToString() + "Slot", true);
 
-            DataController.RemoveInt(dataKey + deletingslot.ToString() + "Seed", true);
+            DataController.RemoveInt(dataKey + deletingSlot.ToString() + "Seed", true);
         }
 
 
@@ -294,33 +294,33 @@ namespace DRAVEDEX.Game.InventorySystem
         
         public void DeleteOldPPData(string prefixKey, int slotIndex = -1)
         {
-            int deletingslot = 0;
+            int deletingSlot = 0;
 
             if(slotIndex == -1)
             {
-                deletingslot = slot;
+                deletingSlot = slot;
             }
             else
             {
-                deletingslot = slotIndex;
+                deletingSlot = slotIndex;
             }
 
             if (string.IsNullOrEmpty(itemHash))
             {
-                Debug.Log("Deleting InventoryItem " + deletingslot.ToString());
+                Debug.Log("Deleting InventoryItem " + deletingSlot.ToString());
             }
             else
             {
-                Debug.Log("Deleting InventoryItem " + deletingslot.ToString() + "  ('" + itemHash + "')");
+                Debug.Log("Deleting InventoryItem " + deletingSlot.ToString() + "  ('" + itemHash + "')");
             }
 
-            PlayerPrefs.DeleteKey(prefixKey + deletingslot.ToString() + "ItemHash");
+            PlayerPrefs.DeleteKey(prefixKey + deletingSlot.ToString() + "ItemHash");
 
-            PlayerPrefs.DeleteKey(prefixKey + deletingslot.ToString() + "Quantity");
+            PlayerPrefs.DeleteKey(prefixKey + deletingSlot.ToString() + "Quantity");
 
-            PlayerPrefs.DeleteKey(prefixKey + deletingslot.ToString() + "Slot");
+            PlayerPrefs.DeleteKey(prefixKey + deletingSlot.ToString() + "Slot");
 
-            PlayerPrefs.DeleteKey(prefixKey + deletingslot.ToString() + "Seed");
+            PlayerPrefs.DeleteKey(prefixKey + deletingSlot.ToString() + "Seed");
         }
 
         #endregion

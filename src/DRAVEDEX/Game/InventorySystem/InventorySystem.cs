@@ -365,10 +365,10 @@ namespace DRAVEDEX.Game.InventorySystem
 
                         if(extraStack > 0)
                         {
-                            InventoryItem remainerII = new InventoryItem();
-                            remainerII.itemHash = ii.itemHash;
-                            remainerII.quantity = extraStack;
-                            this.Remove(remainerII, false, 1);
+                            InventoryItem remainderII = new InventoryItem();
+                            remainderII.itemHash = ii.itemHash;
+                            remainderII.quantity = extraStack;
+                            this.Remove(remainderII, false, 1);
                         }
 
                     }
@@ -617,17 +617,17 @@ namespace DRAVEDEX.Game.InventorySystem
             int index = 1;
             do
             {
-                bool isOccurupied = false;
+                bool isOccupied = false;
                 foreach (InventoryItem foundItem in this.inventory)
                 {
                     if (foundItem.slot == index)
                     {
-                        isOccurupied = true;
+                        isOccupied = true;
                         break;
                     }
                 }
 
-                if (!isOccurupied)
+                if (!isOccupied)
                 {
                     availableSlot = index;
                     break;

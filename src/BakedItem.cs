@@ -349,17 +349,14 @@ public class BakedItem : SlotItem {
 
         List<BakedItem> items = new List<BakedItem>();
 
-        Categories categoryAsc = category;
         foreach (T item in Catalog.GetAll<T>()) {
-            if (categoryAsc == Categories.Undefined) {
-                BakedItem bi = (BakedItem)item;
-                if (bi != null) {
-                    items.Add(bi);
+            if (category == Categories.Undefined) {
+                if (item != null) {
+                    items.Add(item);
                 }
             } else if (category == item.category) {
-                BakedItem bi = (BakedItem)item;
-                if (bi != null) {
-                    items.Add(bi);
+                if (item != null) {
+                    items.Add(item);
                 }
             }
         }
@@ -378,7 +375,7 @@ public class BakedItem : SlotItem {
                 int stars = picked_item.HowManyStars;
                 if (stars == 1) { //We want to avoid cases where the player has all 2* crafts, but we end up continously adding 1* crafts.
                     // Premium recipes are counted, as they are in the items list.
-                    if ((float)NumberOfRecipes<T>(category, true, false, true)/(float)items.Count >= 0.5f) { //At least half of the category items have been unlocked.
+                    if ((float)NumberOfRecipes<T>(category, true, false, true)/items.Count >= 0.5f) { //At least half of the category items have been unlocked.
                         itemToReturn = picked_item;
                         break;
                     }
@@ -390,7 +387,7 @@ public class BakedItem : SlotItem {
                             twoStarsCount++;
                         }
                     }
-                    if ((float)twoStarsCount/(float)items.Count >= 0.5f) {
+                    if ((float)twoStarsCount/items.Count >= 0.5f) {
                         itemToReturn = picked_item;
                         break;
                     }

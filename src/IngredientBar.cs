@@ -19,7 +19,7 @@ public class IngredientBar : MonoBehaviour {
         string text = "";
         // Quantities are counted in fractions of a unit: with divisor 4, quantity 3 is 3/4 of a
         // unit.
-        float amount = ((float)quantity / (float)ingredientItem.divisor);
+        float amount = ((float)quantity / ingredientItem.divisor);
         if (amount < 1 && amount > 0 && ingredientItem.divisor > 1) {
             if(quantity == 1) {
                 text += "1/" + ingredientItem.divisor.ToString() + " " + ingredientItem.measureSuffixSingular;
@@ -85,7 +85,7 @@ public class IngredientBar : MonoBehaviour {
             progressBarQuantityNeeded.sprite = spriteProgressNormal;
             // With enough stock, the bar shows the needed share of what is held, e.g. need 2 of 8
             // gives 0.25.
-            progressBarQuantityNeeded.fillAmount = ((float)quantityNeeded / (float)itemQuantity);
+            progressBarQuantityNeeded.fillAmount = ((float)quantityNeeded / itemQuantity);
             // A floor of 2% keeps a small requirement visible on the bar.
             if(progressBarQuantityNeeded.fillAmount < 0.02f) {
                 progressBarQuantityNeeded.fillAmount = 0.02f;
@@ -100,7 +100,7 @@ public class IngredientBar : MonoBehaviour {
             progressBarQuantityNeeded.sprite = spriteProgressNotEnough;
             // Without enough stock, the bar shows how much of the need is covered instead;
             // quantityNeeded is assumed to be above 0 here.
-            progressBarQuantityNeeded.fillAmount = ((float)itemQuantity / (float)quantityNeeded);
+            progressBarQuantityNeeded.fillAmount = ((float)itemQuantity / quantityNeeded);
         }
 	}
 

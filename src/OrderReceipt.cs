@@ -542,7 +542,7 @@ public class OrderReceipt : MonoBehaviour
                             {
                                 // Experience is given per unit made by a batch, e.g. 30 exp for a
                                 // batch of 6 is 5 per unit; at quantity 4 that is 20.
-                                float totalMakesQuantityExp = expPerBakedItem / (float)itemAsBakedGood.makesQuantity * (float)inventoryItem.quantity;
+                                float totalMakesQuantityExp = expPerBakedItem / itemAsBakedGood.makesQuantity * inventoryItem.quantity;
                                
                                 float priceMarkupBonusExp = 0f;
                                 switch (itemAsBakedGood.CurrentPriceMarkup)

@@ -92,7 +92,7 @@ public class POPUP_ContentPackShop : MonoBehaviour
         }
 
         // How full the progress bar is
-        float progressFill = (float)packManager.CurrentLevel / (float)packManager.MaxLevel;
+        float progressFill = (float)packManager.CurrentLevel / packManager.MaxLevel;
         recipesUnlockedProgressBar.fillAmount = progressFill;
 
         // A full bar disables the unlock button and hides its price.

@@ -48,7 +48,6 @@ public class SnackItem : SlotItem {
 	/// gives 2.50.
 	/// </summary>
 	public Money GetReturnStockValue(int quantity) {
-        Money amount = new Money(restockPrice.getMoneyValue() / inventoryStackLimit * quantity);
-        return amount;
+        return new Money(restockPrice.getMoneyValue() / inventoryStackLimit * quantity);
 	}
 }

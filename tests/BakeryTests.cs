@@ -1,4 +1,4 @@
-// The bakery front (issue 5): serving a customer, cancelling, an order with nothing in stock, the tip
+// The bakery front: serving a customer, cancelling, an order with nothing in stock, the tip
 // jar, the shelves, an item and its price, the open/closed sign; and the rules they rest on (receipt
 // readiness and totals, refund on cancel, experience by price level, snack sell prices).
 using System;

@@ -1,4 +1,4 @@
-// Customising the bakery (issue 7): the inside and outside screens with their tabs, swatches,
+// Customising the bakery: the inside and outside screens with their tabs, swatches,
 // previews and saves, the location switcher, and decor research; and the rules they rest on
 // (preview vs saved, save by side, the premium check, unlocking and locking a theme, the wallpaper
 // override of an active pack). Ownership comes only from the Steam stand-in's test setter.

@@ -1,4 +1,4 @@
-// The data layer (issue 2): inventories saved and loaded in a new run, secure data, customer names,
+// The data layer: inventories saved and loaded in a new run, secure data, customer names,
 // and the rules they rest on (Money, TimeSystem, DataController keys, Catalog lookups).
 using System;
 using System.Collections.Generic;

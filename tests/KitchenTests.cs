@@ -1,4 +1,4 @@
-// The kitchen (issue 4): buying ingredients, baking into the bakery stock, the currently-baking
+// The kitchen: buying ingredients, baking into the bakery stock, the currently-baking
 // popup, oven repair, catch-up after a closed game, the lemon tree; and the rules they rest on
 // (quantity strings, bake time, oven data, expansions, the window's weather).
 using System;

@@ -1,4 +1,4 @@
-// Content packs (issue 8): the premium screen, activating a pack, the pack shop and the pack
+// Content packs: the premium screen, activating a pack, the pack shop and the pack
 // decorations; and the rules they rest on (ownership, the seasonal items' experience and tokens,
 // the decoration keys). Ownership comes only from the Steam stand-in's test setter.
 using System;

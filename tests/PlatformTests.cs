@@ -1,4 +1,4 @@
-// Platform and the rest (issue 9): achievements, ads, purchases, redeem code, release notes, survey,
+// Platform and the rest: achievements, ads, purchases, redeem code, release notes, survey,
 // lights and effects, the inventory list; and the rules they rest on (the Steam callbacks' checks,
 // the survey asked once).
 using System;

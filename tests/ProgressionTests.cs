@@ -1,4 +1,4 @@
-// Progression (issue 6): level-ups and recipes, the recipe catch-up, upgrades, popular-item research,
+// Progression: level-ups and recipes, the recipe catch-up, upgrades, popular-item research,
 // guides and posters; and the rules they rest on (recipe counts and picks, experience, prices, upgrade
 // availability, research slots).
 using System;

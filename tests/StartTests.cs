@@ -1,4 +1,4 @@
-// The start (issue 3): start and save, popups through the back key, the money and level panels,
+// The start: start and save, popups through the back key, the money and level panels,
 // the main states; and the rules they rest on (levels, SimplifySeconds, the paid-version check).
 using System;
 using System.IO;

@@ -297,9 +297,9 @@ namespace DRAVEDEX.Game.InventorySystem
                     ii.quantity = ii.item.inventoryStackLimit;
                     Debug.Log(this.gameObject.name + ": " + ii.name + " has reached a max quantity of " + ii.quantity + ". Adding difference of +" + remainder + "...");
 
-                    InventoryItem newIi = ii.Clone();
-                    newIi.quantity = remainder;
-                    this.Add(newIi);
+                    InventoryItem newII = ii.Clone();
+                    newII.quantity = remainder;
+                    this.Add(newII);
                 }
 
 
